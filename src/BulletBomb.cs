@@ -14,7 +14,7 @@ public class BulletBomb : Bullet
     private bool isAirExplode = false;
     public float minY = 10;
 
-    public override void initialize(Level level, Enemy target, Cannon cannon, Vector3 pos, float damage, bool isCritical)
+    public override void initialize(Level level, Enemy target, Cannon cannon, Vector3 pos, float damage, bool isCritical = false)
     {
         this.level = level;
         mc = level.InstantiateObject(level.rastFactory.instBomb).GetComponent<MovieClip>();

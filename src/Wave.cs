@@ -233,7 +233,7 @@ public class Wave
             for (int i = 0; i < enemies.Count; i++)
             {
                 Hashtable enemy = enemies[i];
-                if ((float)enemy["delay"] <= time && createdEnemiesIndex.IndexOf(i) == -1 && waveGroup.manager.level.state == LevelManagerState.GAME)
+                if ((float)enemy["delay"] <= time && createdEnemiesIndex.IndexOf(i) == -1 && waveGroup.manager.level.state == GameState.GAME)
                 {
                     createdEnemiesIndex.Add(i);
 					Enemy createdEnemy = waveGroup.manager.createEnemy((string)enemy["name"], (string)enemy["side"], (float)enemy["y"], (float)enemy["x"], false);

@@ -537,7 +537,7 @@ public class Cannon : MonoBehaviour
 	
 	public virtual void UpdateCannon(object sender, System.EventArgs e)
 	{
-        if (level.state != GameState.PLAY)
+        if (level.state != GameState.GAME)
 			return;
  
         deltaTime = 1f / twr.fps;
@@ -612,7 +612,7 @@ public class Cannon : MonoBehaviour
             }
         }
 
-        if (level.state != GameState.PLAY)
+        if (level.state != GameState.GAME)
             return;
 
         updateMove();

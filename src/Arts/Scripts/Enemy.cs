@@ -315,7 +315,7 @@ public class Enemy : CollisionObject {
 	}
 
 	void HandleMcEnemyonEnterFrame(object sender, EventArgs e) {
-		if (level.state != GameState.PLAY && level.state!=GameState.GAME_OVER)
+		if (level.state != GameState.GAME && level.state!=GameState.GAME_OVER)
 			return;
 		
 		updateAnimation();
@@ -328,7 +328,7 @@ public class Enemy : CollisionObject {
 	}
 	
 	public override void Update () {
-		if (level.state != GameState.PLAY && level.state!=GameState.GAME_OVER)
+		if (level.state != GameState.GAME && level.state!=GameState.GAME_OVER)
 			return;
 		
 		if (preHealth <= 0) {
@@ -523,7 +523,7 @@ public class Enemy : CollisionObject {
 		SoundManager.playEnemyShoot(this);
 	}	
 	
-	public bool hit (float damage, Bullet bullet, bool isFireUp, bool isShockUp, bool isCritical, bool isDummy) {
+	public bool hit (float damage, Bullet bullet, bool isFireUp, bool isShockUp, bool isCritical, bool isDummy = false) {
 		if (!alive) {
 			return false;	
 		}

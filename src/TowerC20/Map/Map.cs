@@ -71,6 +71,11 @@ public class Map : MonoBehaviour
 
 	void btShowAdClick(object sender, EventArgs e)
 	{
+		AdService.showRewarded(() => {
+			Saves.curSaves.rashCount1++;
+			Saves.save();
+			hideBtFreeEther();
+		}, () => Debug.Log("no rewarded ad"));
 	}
 
 	public void initialize(MainMenu mainMenu)

@@ -107,7 +107,7 @@ public static class Utilites {
 
     public static float cameraSize = Utilites.cameraSizeIPad;
 
-    public static void setScale(Transform transform, Vector2 scale) {
+    public static void setScale(this Transform transform, Vector2 scale) {
         for (int i = 0; i < transform.childCount; i++) {
             Transform child = transform.GetChild(i);
             var sp = child.GetComponent<exSprite>();
@@ -206,19 +206,19 @@ public static class Utilites {
         t.eulerAngles = new Vector3(t.eulerAngles.x, t.eulerAngles.y, z);
     }
 
-    public static void setLocalPosZ(Transform t, float z) {
+    public static void setLocalPosZ(this Transform t, float z) {
         t.localPosition = new Vector3(t.localPosition.x, t.localPosition.y, z);
     }
 
-    public static void setLocalPosY(Transform t, float y) {
+    public static void setLocalPosY(this Transform t, float y) {
         t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z);
     }
 
-    public static void setLocalPosX(Transform t, float x) {
+    public static void setLocalPosX(this Transform t, float x) {
         t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z);
     }
 
-    public static void setLocalPosXY(Transform t, float x, float y) {
+    public static void setLocalPosXY(this Transform t, float x, float y) {
         t.localPosition = new Vector3(x, y, t.localPosition.z);
     }
 

@@ -57,6 +57,7 @@ public class PanelShop : MonoBehaviour {
 	}
 
 	void initBT(exButton bt, IAPProductType iapProductId){
+		bt.name = iapProductId.ToString();
 	}
 
 	private void hideGlow(object sender, System.EventArgs e){
@@ -73,6 +74,21 @@ public class PanelShop : MonoBehaviour {
 	}
 
 	private void buyTps(object sender, EventArgs e){
+		exButton bt = sender as exButton;
+		int count = int.Parse(bt.transform.FindChild("txtCount").GetComponent<UILocalize>().textRight);
+		if(bt == btTps[2] && !Saves.curSaves.isFreeRashBuyed){
+			Saves.curSaves.towerPointsSpend -= count;
+			buyFreeTP();
+			mainMenu.upgrPanel.updateGUI();
+			return;
+		}
+		IAPStore.purchase(bt.name, productId => {
+			Saves.curSaves.towerPointsSpend -= count;
+			Utilites.onUserBoughtSomething();
+			Saves.save();
+			mainMenu.upgrPanel.updateGUI();
+			hide(this, null);
+		}, error => Debug.Log("IAP purchase failed: " + error));
 	}
 
 	private void buyFreeTP(){
@@ -101,6 +117,9 @@ public class PanelShop : MonoBehaviour {
 	public void show(MainMenu mainMenu){
 		_isShow = true;
 		this.mainMenu = mainMenu;
+
+		string[] products = { IAPProductType.TP1.ToString(), IAPProductType.TP2.ToString(), IAPProductType.TP3.ToString(), IAPProductType.TP4.ToString() };
+		IAPStore.requestProducts(products, productIds => onIAPSuccess(), error => onIAPFail());
 	}
 
 	private void onIAPSuccess(){

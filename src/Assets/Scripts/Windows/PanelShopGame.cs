@@ -72,6 +72,13 @@ public class PanelShopGame : MonoBehaviour {
 	}
 
 	void initBT(exButton bt, IAPProductType iapProductId){
+		// the charges a product gives end its name (ETHER_RED12)
+		string id = iapProductId.ToString();
+		int i = id.Length;
+		while (i > 0 && char.IsDigit(id[i - 1])) i--;
+		UILocalize txt = bt.transform.FindChild("txtCount").GetComponent<UILocalize>();
+		txt.textRight = " " + id.Substring(i);
+		txt.SetKey("Buy");
 	}
 
 	private void hideGlow(object sender, System.EventArgs e){
@@ -88,15 +95,44 @@ public class PanelShopGame : MonoBehaviour {
 	}
 
 	private void BuyRed(object sender, EventArgs e){
+		int count = sender == (object)btEtherRed1 ? 3 : 12;
+		IAPStore.purchase((count == 3 ? IAPProductType.ETHER_RED3 : IAPProductType.ETHER_RED12).ToString(),
+			id => { level.rashCount1 += count; Saves.curSaves.rashCount1 = level.rashCount1; Utilites.onUserBoughtSomething(); Saves.save(); },
+			error => Debug.Log(error));
 	}
 
 	private void BuyYellow(object sender, EventArgs e){
+		int count = sender == (object)btEtherYellow1 ? 3 : 12;
+		IAPStore.purchase((count == 3 ? IAPProductType.ETHER_YELLOW3 : IAPProductType.ETHER_YELLOW12).ToString(),
+			id => { level.rashCount3 += count; Saves.curSaves.rashCount3 = level.rashCount3; Utilites.onUserBoughtSomething(); Saves.save(); },
+			error => Debug.Log(error));
 	}
 
 	private void BuyBlue(object sender, EventArgs e){
+		int count = sender == (object)btEtherBlue1 ? 3 : 12;
+		IAPStore.purchase((count == 3 ? IAPProductType.ETHER_BLUE3 : IAPProductType.ETHER_BLUE12).ToString(),
+			id => { level.rashCount2 += count; Saves.curSaves.rashCount2 = level.rashCount2; Utilites.onUserBoughtSomething(); Saves.save(); },
+			error => Debug.Log(error));
 	}
 
 	private void BuyRandom(object sender, EventArgs e){
+		int count = sender == (object)btEtherRandom1 ? 4 : 15;
+		IAPStore.purchase((count == 4 ? IAPProductType.ETHER_RANDOM4 : IAPProductType.ETHER_RANDOM15).ToString(),
+			id => {
+				// each charge goes to one of the three weapons
+				for (int i = 0; i < count; i++) {
+					int r = Utilites.randomInt(1, 4);
+					if (r == 1) level.rashCount1++;
+					else if (r == 2) level.rashCount2++;
+					else level.rashCount3++;
+				}
+				Saves.curSaves.rashCount1 = level.rashCount1;
+				Saves.curSaves.rashCount2 = level.rashCount2;
+				Saves.curSaves.rashCount3 = level.rashCount3;
+				Utilites.onUserBoughtSomething();
+				Saves.save();
+			},
+			error => Debug.Log(error));
 	}
 
 	public void hide(){ hide(null, null);}
@@ -115,6 +151,16 @@ public class PanelShopGame : MonoBehaviour {
 	}
 
 	public void show(Level level){
+		if (gameObject.activeSelf) return;
+		this.level = level;
+		prevState = level.state;
+		level.state = GameState.MENU;
+
+		IAPProductType[] types = { IAPProductType.ETHER_RED3, IAPProductType.ETHER_RED12, IAPProductType.ETHER_YELLOW3, IAPProductType.ETHER_YELLOW12,
+			IAPProductType.ETHER_BLUE3, IAPProductType.ETHER_BLUE12, IAPProductType.ETHER_RANDOM4, IAPProductType.ETHER_RANDOM15 };
+		string[] ids = new string[types.Length];
+		for (int i = 0; i < types.Length; i++) ids[i] = types[i].ToString();
+		IAPStore.requestProducts(ids, products => continueShow(), error => requestFailed());
 	}
 
 	private void continueShow(){

@@ -111,6 +111,10 @@ public class LevelManager
 				LevelChallengeSettings.heavygun  = sNode.GetValue("@heavygun") == "true";
 				LevelChallengeSettings.lightning  = sNode.GetValue("@lightning") == "true";
 				LevelChallengeSettings.saws  = sNode.GetValue("@saws") == "true";
+				LevelChallengeSettings.charges1 = int.Parse(sNode.GetValue("@charges1"));
+				LevelChallengeSettings.charges2 = int.Parse(sNode.GetValue("@charges2"));
+				LevelChallengeSettings.charges3 = int.Parse(sNode.GetValue("@charges3"));
+				LevelChallengeSettings.eye = sNode.GetValue("@eye");
 				
 				maxCannonsCount = LevelChallengeSettings.maxCannons;
 				level.tower.setFloorsCount(LevelChallengeSettings.towerLevel);
@@ -215,7 +219,7 @@ public class LevelManager
 	
 	public Enemy createEnemy(string name, string side, float ey, float ex, bool isFactory)
 	{
-		if (level.state != GameState.STATE_GAME && level.state != GameState.HELP && !isFactory) {
+		if (level.state != GameState.GAME && level.state != GameState.HELP && !isFactory) {
 			Debug.LogWarning("создается враг вне игрового состояния");
 			return null;
 		}

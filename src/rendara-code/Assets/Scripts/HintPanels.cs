@@ -756,7 +756,7 @@ public class HintPanels : MonoBehaviour {
 
 
 	// arrow function
-	public void showArrow(int ind, float arrX, float arrY, float arrAng, float delay) {
+	public void showArrow(int ind, float arrX, float arrY, float arrAng = 0, float delay = 0) {
 		arrowIndex = ind;
 		arrowState = 1;
 		if (handInside != null) handInside.gameObject.SetActive(false);

@@ -78,7 +78,7 @@ public class SoundManager : MonoBehaviour
 		HOTween.To (SoundManager.instance.audioSrcSounds, 4, "volume", volSound*0.1f);
 	}
 
-	public static DGSound playLoop (string name, float vol)
+	public static DGSound playLoop (string name, float vol = 1)
 	{
 		AudioClip clip = SoundManager.instance.audioLib.getSoundByName (name);
 		

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Holoville.HOTween;
 
-public enum GameState { GAME, GAME_OVER, MENU, HELP, LOADING, MOVIE_ANIM }
+public enum GameState { GAME, GAME_OVER, MENU, HELP, LOADING, MOVIE_ANIM, GAME_COMPLETE, LEVEL_COMPLETE }
 
 public class Level : MonoBehaviour
 {
@@ -920,7 +920,7 @@ public class Level : MonoBehaviour
         return (int)((totalTimeMs-deltaTime)/numberOfMsToCheck) != (int)(totalTimeMs/numberOfMsToCheck);
     }
     
-    public List<Enemy> getEnemiesInRadius(float x0, float y0, float r, bool includeSensor) {
+    public List<Enemy> getEnemiesInRadius(float x0, float y0, float r, bool includeSensor = false) {
     	List<Enemy> l = new List<Enemy>();  
     	for(int i=0; i<enemies.Count; i++) {
     		Enemy e = enemies[i];

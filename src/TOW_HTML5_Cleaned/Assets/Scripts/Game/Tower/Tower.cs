@@ -138,7 +138,7 @@ public class Tower : MonoBehaviour
 		int count=3;
 		while(count>0)
 		{
-			if(level.state!=GameState.NORMAL)
+			if(level.state!=GameState.GAME)
 			{
 				yield return new WaitForSeconds(1f);
 			}
@@ -229,7 +229,7 @@ public class Tower : MonoBehaviour
 	
 	private void HandleonSwipe (string swipeType, TouchInfo touchInfo)
 	{
-		if(level.state!=GameState.NORMAL && level.state!=GameState.HELP)return;
+		if(level.state!=GameState.GAME && level.state!=GameState.HELP)return;
 		if(btArrowUp.gameObject.activeSelf && HintPanels.buyMenuShow)
 		{
 			Vector3 touchPos=level.camera.ScreenToWorldPoint(touchInfo.touchPosition);
@@ -369,7 +369,7 @@ public class Tower : MonoBehaviour
 	
 	private void showBuyMenu(System.Object sender, System.EventArgs e)
 	{
-		if(level.state!=GameState.NORMAL && level.state!=GameState.HELP)return;
+		if(level.state!=GameState.GAME && level.state!=GameState.HELP)return;
 		if(cells[0][1].state==Cell.STATE_FREE)
 		{
 			level.bottomMenu.showBuyButtons();
@@ -693,7 +693,7 @@ public class Tower : MonoBehaviour
 	
 	public void startEyeStrike()
 	{
-		if(level.state==GameState.NORMAL)
+		if(level.state==GameState.GAME)
 		{
 			eyeState=1;
 			eyeEye.gameObject.SetActive(true);
@@ -773,7 +773,7 @@ public class Tower : MonoBehaviour
                 startEyeStrike();
             }
         }
-        if (level.state == GameState.NORMAL && level.levelManager.gameStarted)
+        if (level.state == GameState.GAME && level.levelManager.gameStarted)
         {
             if (this.eyeState == 0)
             {

@@ -1,0 +1,71 @@
+// The player's commands: wait SECONDS, click OBJECTNAME, mouse X Y down|up, key KEYCODE, screen.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Commands
+{
+	public const float frame = 1f / 30f;
+
+	public static void Run (string line, TextWriter output)
+	{
+		string[] w = line.Split (new[] { ' ' }, 2);
+		string arg = w.Length > 1 ? w [1].Trim () : "";
+		switch (w [0]) {
+		case "wait":
+			for (float t = 0; t < float.Parse (arg, CultureInfo.InvariantCulture); t += frame)
+				Host.Step (frame);
+			break;
+		case "click":
+			click (arg);
+			break;
+		case "mouse":
+			string[] m = arg.Split (' ');
+			Host.SetMouse (new Vector3 (float.Parse (m [0], CultureInfo.InvariantCulture), float.Parse (m [1], CultureInfo.InvariantCulture), 0), m [2] == "down");
+			Host.Step (frame);
+			break;
+		case "key":
+			Host.PressKey ((KeyCode)Enum.Parse (typeof(KeyCode), arg, true));
+			Host.Step (frame);
+			break;
+		case "screen":
+			screen (output);
+			break;
+		default:
+			output.WriteLine ("unknown command: " + line);
+			break;
+		}
+	}
+
+	// presses and releases the mouse over the centre of the named active object's collider
+	public static void click (string name)
+	{
+		GameObject go = GameObject.Find (name);
+		if (go == null) {
+			Console.WriteLine ("click: no active object named " + name);
+			return;
+		}
+		BoxCollider box = go.GetComponent<BoxCollider> ();
+		Vector3 world = box != null ? go.transform.TransformPoint (box.center) : go.transform.position;
+		Vector3 pos = Camera.main.WorldToScreenPoint (world);
+		Host.SetMouse (pos, true);
+		Host.Step (frame);
+		Host.SetMouse (pos, false);
+		Host.Step (frame);
+	}
+
+	// what a person would see: the shown panels and the active texts, one line each
+	public static void screen (TextWriter output)
+	{
+		output.WriteLine ("--- screen: " + Application.loadedLevelName);
+		foreach (GameObject go in Host.AllObjects.Where (o => o.activeInHierarchy)) {
+			if (go.GetComponents<MonoBehaviour> ().Any (c => c.GetType ().Name.StartsWith ("Panel") || c.GetType ().Name.EndsWith ("Menu")))
+				output.WriteLine ("panel " + go.name);
+			exSpriteFont f = go.GetComponent<exSpriteFont> ();
+			if (f != null && f.enabled && !string.IsNullOrEmpty (f.text))
+				output.WriteLine ("text " + go.name + ": " + f.text.Replace ("\n", " "));
+		}
+	}
+}

@@ -1,0 +1,30 @@
+// Every kind of enemy, in the order they came into the game (FACTORY, CARRIER and CAPSULE came with save version 2).
+public enum EnemyType
+{
+	UGREEN,
+	UNIT2,
+	PARASHUT,
+	CAR,
+	WHEEL,
+	TANKET,
+	BALLOON,
+	AIRPLANE,
+	HELI,
+	TANK1,
+	TANK2,
+	TANK3,
+	TANK4,
+	WALKER1,
+	WALKER2,
+	AEROSTAT,
+	AIRSHIP,
+	MINA,
+	ARTILLERY,
+	TESLACAR,
+	ARMORED_BUG,
+	BIRD,
+	BOSS1,
+	FACTORY,
+	CARRIER,
+	CAPSULE
+}

@@ -1,0 +1,5 @@
+// The Android store the build is made for.
+public enum CurrentAndroidBuild
+{
+	ROWGPLAY
+}

@@ -1,0 +1,9 @@
+public enum CurrentDevice
+{
+	IPAD,
+	IPHONE,
+	IPHONE4,
+	IPHONE5,
+	ANDROID_TAB,
+	ANDROID_PHONE
+}

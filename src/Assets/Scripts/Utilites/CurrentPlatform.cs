@@ -1,0 +1,7 @@
+public enum CurrentPlatform
+{
+	STANDALONE_AND_EDITOR,
+	WEB,
+	IOS,
+	ANDROID
+}

@@ -1,0 +1,8 @@
+// Cannon kinds, as Cannon.type holds them (CannonHeavyGun sets 2, CannonElectroGun 4).
+public enum WeaponType
+{
+	WEPN_MACHINE_GUN = 1,
+	WEPN_HEAVY_GUN = 2,
+	WEPN_SAW = 3,
+	WEPN_ELECTRO_GUN = 4
+}
