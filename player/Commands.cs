@@ -43,8 +43,8 @@ public static class Commands
 	public static void click (string name)
 	{
 		GameObject go = GameObject.Find (name);
-		if (go == null) {
-			Console.WriteLine ("click: no active object named " + name);
+		if (go == null || !onScreen (go)) {
+			Console.WriteLine ("click: no object on screen named " + name);
 			return;
 		}
 		BoxCollider box = go.GetComponent<BoxCollider> ();
@@ -56,16 +56,25 @@ public static class Commands
 		Host.Step (frame);
 	}
 
-	// what a person would see: the shown panels and the active texts, one line each
+	static bool onScreen (GameObject go)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint (go.transform.position);
+		return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+	}
+
+	// what a person would see: the shown panels, the active texts and the fill of the bars (healthBar), one line each
 	public static void screen (TextWriter output)
 	{
 		output.WriteLine ("--- screen: " + Application.loadedLevelName);
-		foreach (GameObject go in Host.AllObjects.Where (o => o.activeInHierarchy)) {
+		foreach (GameObject go in Host.AllObjects.Where (o => o.activeInHierarchy && onScreen (o))) {
 			if (go.GetComponents<MonoBehaviour> ().Any (c => c.GetType ().Name.StartsWith ("Panel") || c.GetType ().Name.EndsWith ("Menu")))
 				output.WriteLine ("panel " + go.name);
 			exSpriteFont f = go.GetComponent<exSpriteFont> ();
 			if (f != null && f.enabled && !string.IsNullOrEmpty (f.text))
 				output.WriteLine ("text " + go.name + ": " + f.text.Replace ("\n", " "));
+			exSprite bar = go.GetComponent<exSprite> ();
+			if (bar != null && go.name.EndsWith ("Bar"))
+				output.WriteLine ("bar " + go.name + ": " + Mathf.RoundToInt (bar.scale.x * 100) + "%");
 		}
 	}
 }

@@ -1,7 +1,6 @@
 // The level's scenes: "game" (the Level on the camera, the tower, the menus and panels, the prefabs of RastFactory),
 // "fon1" (the kept background, then on to "game"), "game to main menu" and "congratulations" (on to the menu).
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using SB = Make;
 
@@ -20,10 +19,12 @@ public static class GameScene
 		prefabs = SB.Obj ("prefabs").transform;
 		prefabs.gameObject.SetActive (false);
 
+		level.levelsText = new TextAsset[Utilites.TOTAL_LEVELS_ALL];
 		for (int i = 0; i < level.levelsText.Length; i++)
-			level.levelsText [i] = Data ("levels/level" + (i + 1) + ".xml");
+			level.levelsText [i] = SB.Data ("levels/level" + (i + 1) + ".xml");
+		level.levelsChallengeText = new TextAsset[Utilites.TOTAL_LEVELS_CHALLENGE];
 		for (int i = 0; i < level.levelsChallengeText.Length; i++)
-			level.levelsChallengeText [i] = Data ("levels/challenge" + (i + 1) + ".xml");
+			level.levelsChallengeText [i] = SB.Data ("levels/challenge" + (i + 1) + ".xml");
 
 		level.mainContainer = SB.Obj ("mainContainer").transform;
 		level.scaleContainer = SB.Obj ("scaleContainer", level.mainContainer).transform;
@@ -283,7 +284,7 @@ public static class GameScene
 		level.panelNewEnemy = ne;
 
 		PanelNewCannon nc = SB.Comp<PanelNewCannon> ("panelNewCannon", gui, 0, 2000, -85);
-		nc.xmlInfo = Data ("cannons.xml");
+		nc.xmlInfo = SB.Data ("cannons.xml");
 		nc.card = Sprite ("card", nc.transform, 0, 40, -1, 200, 200);
 		nc.card.SetSprite (SB.Atlas ("h1_poster", "l1_poster", "s1_poster", "m1_poster"), 0);
 		nc.txtName = Text ("txtName", nc.transform, 0, 150, true);
@@ -302,7 +303,7 @@ public static class GameScene
 		SB.Add<AlphaController> (h.gameObject);
 		Anim (h.gameObject, "anim help show", 0.4f);
 		Anim (h.gameObject, "anim help hide", 0.5f, "onHide");
-		h.xmlHelp = Data ("help.xml");
+		h.xmlHelp = SB.Data ("help.xml");
 		h.bg = SB.Add<exSpriteBorder> (h.gameObject);
 		h.bg.height = 130;
 		h.txtText = Text ("txtText", h.transform, 0, 0, true, true);
@@ -445,11 +446,6 @@ public static class GameScene
 	}
 
 	// ---- blank art
-
-	static TextAsset Data (string path)
-	{
-		return File.Exists (Path.Combine (System.AppContext.BaseDirectory, "Data", path)) ? SB.Data (path) : null;
-	}
 
 	static exSprite Sprite (string name, Transform parent, float x, float y, float z, float w, float h)
 	{

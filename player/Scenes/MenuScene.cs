@@ -263,9 +263,9 @@ public static class MenuScene
 		PanelChallengeSelect p = SB.Comp<PanelChallengeSelect> ("panelChallengeSelect", null, 0, 0, -50);
 		p.bgBalck = Btn<MouseInteractive> ("bgBlack", p.transform, 0, 0, 2048, 1536, 1).GetComponent<exSprite> ();
 		p.buttonsContainer = SB.Obj ("challengesContainer", p.transform).transform;
-		p.buttons = new MouseInteractive[6];
+		p.buttons = new MouseInteractive[Utilites.TOTAL_LEVELS_CHALLENGE];
 		for (int i = 0; i < p.buttons.Length; i++) {
-			MouseInteractive b = Btn<MouseInteractive> ("challenge" + (i + 1), p.buttonsContainer, -250 + 100 * i, 60, 80, 80);
+			MouseInteractive b = Btn<MouseInteractive> ("challenge" + (i + 1), p.buttonsContainer, 100 * (i % 3), 60 - 90 * (i / 3), 80, 80);
 			SB.Add<AlphaController> (b.gameObject);
 			Sprite ("tower", b.transform, 0, 0, -0.1f, 60, 70);
 			SB.Add<ChallengeButton> (b.gameObject).lockIcon = Sprite ("lock", b.transform, 0, 0, -0.2f, 30, 30).gameObject;

@@ -4,9 +4,6 @@ using Holoville.HOTween;
 // The level's end in victory: stars from the tower's health, the tower points, saved for the map.
 public class PanelVictory : MonoBehaviour
 {
-	// the campaign's last level (Level.levelsText holds 15): winning it completes the game
-	public const int LAST_LEVEL = 14;
-
 	public exSpriteFont txtPoints;
 	public GameObject[] stars = new GameObject[3];
 	public exButtonText btContinue;
@@ -16,7 +13,7 @@ public class PanelVictory : MonoBehaviour
 	public void show(Level level)
 	{
 		this.level = level;
-		bool isGameComplete = !Level.isChallenge && Level.levelIndex == LAST_LEVEL;
+		bool isGameComplete = !Level.isChallenge && Level.levelIndex == Utilites.TOTAL_LEVELS_ALL - 1;
 		level.state = isGameComplete ? GameState.GAME_COMPLETE : GameState.LEVEL_COMPLETE;
 		level.disableGUI();
 		level.showLevelWaveText();

@@ -237,6 +237,8 @@ static class Engine {
 
 	// ---- the frame
 	static bool Live(MonoBehaviour m) => !m.destroyed && m.go != null && !m.go.destroyed;
+	// a script whose object a Start of this frame destroyed gets no more updates
+	static bool Updating(MonoBehaviour m) => Live(m) && m.started && m.isActiveAndEnabled && !destroyQueue.Any(d => !d.timed && (d.obj == m.go || d.obj == m));
 
 	internal static void Step(float dt) {
 		inStep = true;
@@ -252,9 +254,9 @@ static class Engine {
 		foreach (MonoBehaviour m in scripts)
 			if (Live(m) && !m.started && m.isActiveAndEnabled) { m.started = true; Call(m, "Start"); }
 		foreach (MonoBehaviour m in scripts)
-			if (Live(m) && m.started && m.isActiveAndEnabled) Call(m, "FixedUpdate");
+			if (Updating(m)) Call(m, "FixedUpdate");
 		foreach (MonoBehaviour m in scripts)
-			if (Live(m) && m.started && m.isActiveAndEnabled) Call(m, "Update");
+			if (Updating(m)) Call(m, "Update");
 		StepCoroutines(false);
 		foreach (Pending p in invokes.ToArray()) {
 			if (!invokes.Contains(p)) continue;
@@ -264,7 +266,7 @@ static class Engine {
 			Call(p.owner, p.method);
 		}
 		foreach (MonoBehaviour m in scripts)
-			if (Live(m) && m.started && m.isActiveAndEnabled) Call(m, "LateUpdate");
+			if (Updating(m)) Call(m, "LateUpdate");
 		StepCoroutines(true);
 		for (int pass = 0; pass < 10; pass++) {
 			var due = destroyQueue.Where(d => !d.timed || d.due <= Time.time).ToList();

@@ -307,13 +307,13 @@ public class LevelTests
 	[Fact]
 	public void WinningTheLastLevelCompletesTheGame ()
 	{
-		Level level = PlayWithCheats (PanelVictory.LAST_LEVEL);
+		Level level = PlayWithCheats (Utilites.TOTAL_LEVELS_ALL - 1);
 		Host.PressKey (KeyCode.C);
 		TestHost.Run (0.5f);
 
 		Assert.Equal (GameState.GAME_COMPLETE, level.state);
 		Assert.True (Utilites.showGameComplete);
-		Assert.Equal (3, Saves.curSaves.stars [PanelVictory.LAST_LEVEL]);
+		Assert.Equal (3, Saves.curSaves.stars [Utilites.TOTAL_LEVELS_ALL - 1]);
 	}
 
 	[Fact]
