@@ -14,6 +14,7 @@ public static class GameScene
 		Level level = SB.Add<Level> (cam.gameObject);
 		SB.Add<RadioGame> (cam.gameObject);
 		SB.Add<SwipeDrag> (cam.gameObject);
+		SB.Add<HiResScreenShots> (cam.gameObject);
 		SplashScene.Sounds ();
 
 		prefabs = SB.Obj ("prefabs").transform;
