@@ -72,13 +72,17 @@ public class PanelShopGame : MonoBehaviour {
 	}
 
 	void initBT(exButton bt, IAPProductType iapProductId){
-		// the charges a product gives end its name (ETHER_RED12)
-		string id = iapProductId.ToString();
+		UILocalize txt = bt.transform.FindChild("txtCount").GetComponent<UILocalize>();
+		txt.textRight = " " + charges(iapProductId);
+		txt.SetKey("Buy");
+	}
+
+	// the charges a product gives end its name (ETHER_RED12)
+	static int charges(IAPProductType product){
+		string id = product.ToString();
 		int i = id.Length;
 		while (i > 0 && char.IsDigit(id[i - 1])) i--;
-		UILocalize txt = bt.transform.FindChild("txtCount").GetComponent<UILocalize>();
-		txt.textRight = " " + id.Substring(i);
-		txt.SetKey("Buy");
+		return int.Parse(id.Substring(i));
 	}
 
 	private void hideGlow(object sender, System.EventArgs e){
@@ -95,44 +99,36 @@ public class PanelShopGame : MonoBehaviour {
 	}
 
 	private void BuyRed(object sender, EventArgs e){
-		int count = sender == (object)btEtherRed1 ? 3 : 12;
-		IAPStore.purchase((count == 3 ? IAPProductType.ETHER_RED3 : IAPProductType.ETHER_RED12).ToString(),
-			id => { level.rashCount1 += count; Saves.curSaves.rashCount1 = level.rashCount1; Utilites.onUserBoughtSomething(); Saves.save(); },
-			error => Debug.Log(error));
+		buy(sender == (object)btEtherRed1 ? IAPProductType.ETHER_RED3 : IAPProductType.ETHER_RED12, 1);
 	}
 
 	private void BuyYellow(object sender, EventArgs e){
-		int count = sender == (object)btEtherYellow1 ? 3 : 12;
-		IAPStore.purchase((count == 3 ? IAPProductType.ETHER_YELLOW3 : IAPProductType.ETHER_YELLOW12).ToString(),
-			id => { level.rashCount3 += count; Saves.curSaves.rashCount3 = level.rashCount3; Utilites.onUserBoughtSomething(); Saves.save(); },
-			error => Debug.Log(error));
+		buy(sender == (object)btEtherYellow1 ? IAPProductType.ETHER_YELLOW3 : IAPProductType.ETHER_YELLOW12, 3);
 	}
 
 	private void BuyBlue(object sender, EventArgs e){
-		int count = sender == (object)btEtherBlue1 ? 3 : 12;
-		IAPStore.purchase((count == 3 ? IAPProductType.ETHER_BLUE3 : IAPProductType.ETHER_BLUE12).ToString(),
-			id => { level.rashCount2 += count; Saves.curSaves.rashCount2 = level.rashCount2; Utilites.onUserBoughtSomething(); Saves.save(); },
-			error => Debug.Log(error));
+		buy(sender == (object)btEtherBlue1 ? IAPProductType.ETHER_BLUE3 : IAPProductType.ETHER_BLUE12, 2);
 	}
 
 	private void BuyRandom(object sender, EventArgs e){
-		int count = sender == (object)btEtherRandom1 ? 4 : 15;
-		IAPStore.purchase((count == 4 ? IAPProductType.ETHER_RANDOM4 : IAPProductType.ETHER_RANDOM15).ToString(),
-			id => {
-				// each charge goes to one of the three weapons
-				for (int i = 0; i < count; i++) {
-					int r = Utilites.randomInt(1, 4);
-					if (r == 1) level.rashCount1++;
-					else if (r == 2) level.rashCount2++;
-					else level.rashCount3++;
-				}
-				Saves.curSaves.rashCount1 = level.rashCount1;
-				Saves.curSaves.rashCount2 = level.rashCount2;
-				Saves.curSaves.rashCount3 = level.rashCount3;
-				Utilites.onUserBoughtSomething();
-				Saves.save();
-			},
-			error => Debug.Log(error));
+		buy(sender == (object)btEtherRandom1 ? IAPProductType.ETHER_RANDOM4 : IAPProductType.ETHER_RANDOM15, 0);
+	}
+
+	// a paid product's charges go to its weapon (1 eye, 2 wave, 3 airstrike), or each to one at random (0)
+	private void buy(IAPProductType product, int weapon){
+		IAPStore.purchase(product.ToString(), id => {
+			for (int i = 0; i < charges(product); i++) {
+				int w = weapon == 0 ? Utilites.randomInt(1, 4) : weapon;
+				if (w == 1) level.rashCount1++;
+				else if (w == 2) level.rashCount2++;
+				else level.rashCount3++;
+			}
+			Saves.curSaves.rashCount1 = level.rashCount1;
+			Saves.curSaves.rashCount2 = level.rashCount2;
+			Saves.curSaves.rashCount3 = level.rashCount3;
+			Utilites.onUserBoughtSomething();
+			Saves.save();
+		}, error => Debug.Log(error));
 	}
 
 	public void hide(){ hide(null, null);}
