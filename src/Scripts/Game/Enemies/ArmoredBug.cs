@@ -30,7 +30,7 @@ public class ArmoredBug : Enemy
 		this.die1 = 21;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.y = Utilites.randomNumber(-290f, -230f);
-		this.stopX = Utilites.randomNumber(130f, 150f) * base.scaleX;
+		this.stopX = Utilites.randomNumber(180f, 200f) * base.scaleX;
 		this.selectRct = new Rect(0f, 0f, 100f, 16f);
 	}
 }

@@ -29,7 +29,7 @@ public class Car : Enemy
 		this.die1 = 17;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.y = Utilites.randomNumber(-290f, -230f);
-		this.stopX = Utilites.randomNumber(130f, 150f) * base.scaleX;
+		this.stopX = Utilites.randomNumber(180f, 200f) * base.scaleX;
 		this.selectRct = new Rect(0f, 0f, 80f, 16f);
 	}
 }

@@ -30,7 +30,7 @@ public class Tank2 : Enemy
 		this.die1 = 21;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.y = Utilites.randomNumber(-290f, -230f);
-		this.stopX = Utilites.randomNumber(140f, 160f) * base.scaleX;
+		this.stopX = Utilites.randomNumber(190f, 210f) * base.scaleX;
 		this.selectRct = new Rect(0f, 0f, 100f, 16f);
 	}
 }

@@ -31,7 +31,7 @@ public class Tank3 : Enemy
 		this.die1 = 21;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.y = Utilites.randomNumber(-290f, -230f);
-		this.stopX = Utilites.randomNumber(160f, 180f) * base.scaleX;
+		this.stopX = Utilites.randomNumber(210f, 230f) * base.scaleX;
 		this.selectRct = new Rect(0f, 0f, 120f, 16f);
 	}
 }

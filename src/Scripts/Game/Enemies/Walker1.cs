@@ -30,7 +30,7 @@ public class Walker1 : Enemy
 		this.die1 = 25;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.y = Utilites.randomNumber(-290f, -230f);
-		this.stopX = Utilites.randomNumber(150f, 170f) * base.scaleX;
+		this.stopX = Utilites.randomNumber(200f, 220f) * base.scaleX;
 		this.selectRct = new Rect(0f, 0f, 90f, 16f);
 	}
 }
