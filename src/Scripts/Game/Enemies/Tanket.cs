@@ -27,6 +27,7 @@ public class Tanket : Enemy
 		this.shoot2 = 16;
 		this.shootFrame = 14;
 		base.initialize(level);
+		this.stopX = Utilites.randomNumber(180f, 200f) * base.scaleX;
 		this.die1 = 17;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.y = Utilites.randomNumber(-290f, -230f);

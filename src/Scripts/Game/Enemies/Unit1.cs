@@ -27,6 +27,7 @@ public class Unit1 : Enemy
 		this.shoot2 = 17;
 		this.shootFrame = 15;
 		base.initialize(level);
+		this.stopX = Utilites.randomNumber(180f, 200f) * base.scaleX;
 		this.die1 = 18;
 		this.die2 = this.mcEnemy.totalFrames;
 		this.selectRct = new Rect(0f, 0f, 40f, 16f);
