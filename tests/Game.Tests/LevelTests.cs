@@ -402,6 +402,18 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ASoldierStoppedAtTheTowerIsStillInTheFloorsCannonsReach ()
+	{
+		Level level = Play (4);
+		BuyMachineGun (level);
+		Drag (level, 0, 1, 1, 0);
+		Enemy e = Spawn (level, "unit1", "left");
+		e.x = e.stopX;
+		TestHost.Run (15);
+		Assert.False (e.alive);
+	}
+
+	[Fact]
 	public void AKillPaysTheEnemysMoneyPlusTheTowersUpgrade ()
 	{
 		Upgrades.initialize ();
