@@ -35,7 +35,7 @@ public static class EnemyPrefabs
 		list.Add (Prefab<Carrier> (hiddenRoot, "carrier", 180, 100, 30, true).gameObject);
 		Factory factory = Prefab<Factory> (hiddenRoot, "factory", 170, 150, 45);
 		factory.body = Clip ("body", factory.transform, 60, 100, 100, 60);
-		factory.shadow = Sprite ("shadow", factory.transform, 0, 0, 170, 20);
+		factory.shadow = Make.Sprite ("shadow", factory.transform, 0, 0, 0, 170, 20);
 		list.Add (factory.gameObject);
 		return list;
 	}
@@ -50,36 +50,20 @@ public static class EnemyPrefabs
 		T e = Make.Add<T> (go);
 		if (!air)
 			sp.anchor = exPlane.Anchor.BotCenter;
-		e.framesNames = Names (name, frames);
+		e.framesNames = Make.Names (name, frames);
 		e.target = Make.Obj ("target", go.transform, 0, targetY).transform;
 		float top = air ? h / 2 : h;
-		Sprite ("bar health bg", go.transform, -20, top + 10, 40, 5).anchor = exPlane.Anchor.MidLeft;
-		Sprite ("bar health line", go.transform, -19, top + 10, 38, 3).anchor = exPlane.Anchor.MidLeft;
+		Make.Sprite ("bar health bg", go.transform, -20, top + 10, 0, 40, 5).anchor = exPlane.Anchor.MidLeft;
+		Make.Sprite ("bar health line", go.transform, -19, top + 10, 0, 38, 3).anchor = exPlane.Anchor.MidLeft;
 		Clip ("enemy  fire", go.transform, 0, targetY, 6, w / 2);
 		Clip ("enemy electro", go.transform, 0, targetY, 6, w / 2);
 		return e;
 	}
 
-	static exSprite Sprite (string name, Transform parent, float x, float y, float w, float h)
-	{
-		exSprite sp = Make.Comp<exSprite> (name, parent, x, y);
-		sp.width = w;
-		sp.height = h;
-		return sp;
-	}
 
 	static MovieClip Clip (string name, Transform parent, float x, float y, int count, float size)
 	{
-		MovieClip mc = Make.Add<MovieClip> (Sprite (name, parent, x, y, size, size).gameObject);
-		mc.framesNames = Names (name, count);
-		return mc;
+		return Make.Frames (Make.Sprite (name, parent, x, y, 0, size, size).gameObject, count);
 	}
 
-	static string[] Names (string name, int count)
-	{
-		string[] names = new string[count];
-		for (int i = 0; i < count; i++)
-			names [i] = name + " " + (i + 1);
-		return names;
-	}
 }

@@ -29,10 +29,10 @@ public static class GameScene
 
 		level.mainContainer = SB.Obj ("mainContainer").transform;
 		level.scaleContainer = SB.Obj ("scaleContainer", level.mainContainer).transform;
-		Sprite ("background del", level.scaleContainer, 0, 0, 5, 1024, 768);
+		SB.Sprite ("background del", level.scaleContainer, 0, 0, 5, 1024, 768);
 		level.mcEnemySelect = Clip ("mcEnemySelect", level.scaleContainer, 1, 0, 0, 0, 39, 16);
-		level.cannonDistanceLeft = Sprite ("cannonDistanceLeft", level.scaleContainer, 0, -250, -3, 4, 100);
-		level.cannonDistanceRight = Sprite ("cannonDistanceRight", level.scaleContainer, 0, -250, -3, 4, 100);
+		level.cannonDistanceLeft = SB.Sprite ("cannonDistanceLeft", level.scaleContainer, 0, -250, -3, 4, 100);
+		level.cannonDistanceRight = SB.Sprite ("cannonDistanceRight", level.scaleContainer, 0, -250, -3, 4, 100);
 		level.rastFactory = RastFactory (cam.transform);
 		BuildTower (level.scaleContainer);
 
@@ -51,7 +51,7 @@ public static class GameScene
 
 		t.head = SB.Obj ("head", tr, 0, 0, -1);
 		Transform head = t.head.transform;
-		t.basement = Sprite ("basement", tr, -45, 0, 0, 90, 63).gameObject;
+		t.basement = SB.Sprite ("basement", tr, -45, 0, 0, 90, 63).gameObject;
 		t.antenna = SB.Comp<Antenna> ("antenna", head, 0, 250, -1);
 		t.arrow_hours = SB.Obj ("arrow_hours", head, 0, 210, -1).transform;
 		t.arrow_minute = SB.Obj ("arrow_minute", head, 0, 210, -1).transform;
@@ -70,42 +70,42 @@ public static class GameScene
 		t.tube5 = tubes [4];
 
 		t.eyeEyeParent = SB.Obj ("eyeEyeParent", head, 0, 180, -2).transform;
-		t.eyeEye = Sprite ("eyeEye", t.eyeEyeParent, 0, 0, 0, 20, 20).transform;
-		t.eyeMG = Sprite ("eyeMG", head, 0, 180, -2, 40, 40).transform;
+		t.eyeEye = SB.Sprite ("eyeEye", t.eyeEyeParent, 0, 0, 0, 20, 20).transform;
+		t.eyeMG = SB.Sprite ("eyeMG", head, 0, 180, -2, 40, 40).transform;
 		t.eyeLensEff = Clip ("eyeLensEff", head, 4, 0, 180, -3, 40, 40);
 		t.eyeLensEffMoln = Clip ("eyeLensEffMoln", head, 4, 0, 180, -3, 60, 60);
-		Sprite ("moln", t.eyeLensEffMoln.transform, 0, 0, 0, 60, 60);
+		SB.Sprite ("moln", t.eyeLensEffMoln.transform, 0, 0, 0, 60, 60);
 		for (int i = 0; i < t.eyeSegments.Length; i++)
 			t.eyeSegments [i] = Clip ("eyeSegment" + (i + 1), head, 8, 0, 180, -1, 10, 10);
-		t.eyeProgress = Sprite ("eyeProgress", head, 0, 150, -2, 60, 5);
-		t.eyeRay = Sprite ("eyeRay", parent, 0, 0, -20, 145, 8);
-		t.eyeTarget = Sprite ("eyeTarget", parent, 0, -250, -20, 30, 30);
-		t.eyeBzz = Sprite ("eyeBzz", t.eyeTarget.transform, 0, 0, 0, 30, 30);
-		t.eyeIskr = Sprite ("eyeIskr", t.eyeTarget.transform, 0, 0, 0, 30, 30);
+		t.eyeProgress = SB.Sprite ("eyeProgress", head, 0, 150, -2, 60, 5);
+		t.eyeRay = SB.Sprite ("eyeRay", parent, 0, 0, -20, 145, 8);
+		t.eyeTarget = SB.Sprite ("eyeTarget", parent, 0, -250, -20, 30, 30);
+		t.eyeBzz = SB.Sprite ("eyeBzz", t.eyeTarget.transform, 0, 0, 0, 30, 30);
+		t.eyeIskr = SB.Sprite ("eyeIskr", t.eyeTarget.transform, 0, 0, 0, 30, 30);
 		t.eyeLaserMoveHint = SB.Comp<AlphaController> ("eyeLaserMoveHint", parent, 0, -170, -20);
 
 		t.healthGlow = Glow ("healthGlow", tr);
 		t.cornerLeftGlow = Glow ("cornerLeftGlow", tr);
 		t.cornerRightGlow = Glow ("cornerRightGlow", tr);
 		t.podvalLight = Glow ("podvalLight", tr);
-		t.podvalLightStatic = Sprite ("podvalLightStatic", tr, -45, 0, -1, 90, 63).gameObject;
+		t.podvalLightStatic = SB.Sprite ("podvalLightStatic", tr, -45, 0, -1, 90, 63).gameObject;
 		t.particlesPodval = SB.Comp<ParticleSystem> ("particlesPodval", tr, 0, -30, -5);
 		t.particlesDestr = SB.Comp<ParticleSystem> ("particlesDestr", prefabs);
-		t.lift = Sprite ("lift", tr, Tower.X_OFFSET + Cannon.WIDTH, -150, -3, 90, 10).transform;
+		t.lift = SB.Sprite ("lift", tr, Tower.X_OFFSET + Cannon.WIDTH, -150, -3, 90, 10).transform;
 		t.btArrowUp = Button<exButton> ("btArrowUp", tr, 0, -90, -6, 60, 40);
 
 		for (int a = 0; a < Tower.TOTAL_FLOORS; a++) {
 			Transform f = SB.Obj ("floor" + (a + 1), tr, 0, (a + 1) * Cannon.HEIGHT, 0).transform;
 			Clip ("mid", f, 6, 0, 0, 0, 270, 63);
 			foreach (string n in new[] { "polka gear left", "polka gear right", "polka left", "polka right" })
-				Sprite (n, f, n.EndsWith ("left") ? -150 : 150, 0, 0, 20, 20);
+				SB.Sprite (n, f, n.EndsWith ("left") ? -150 : 150, 0, 0, 20, 20);
 			for (int d = 1; d <= 5; d++)
-				Sprite ("destr" + d, f, -120 + d * 40, -30, -1, 20, 20);
+				SB.Sprite ("destr" + d, f, -120 + d * 40, -30, -1, 20, 20);
 			t.floors [a] = f;
 			f.gameObject.SetActive (false);
 		}
 
-		t.instPathCircle = Sprite ("instPathCircle", tr, 0, 0, -3, 20, 20).gameObject;
+		t.instPathCircle = SB.Sprite ("instPathCircle", tr, 0, 0, -3, 20, 20).gameObject;
 		t.instPathAng = PathPiece ("instPathAng");
 		t.instPathAng2 = PathPiece ("instPathAng2");
 		t.instPathHor = PathPiece ("instPathHor");
@@ -114,14 +114,14 @@ public static class GameScene
 		t.instPathVertHalf = PathPiece ("instPathVertHalf");
 
 		// the cannon: Tower and BottomMenu add the cannon component to a clone of it
-		GameObject c = Sprite ("cannon", prefabs, 0, 0, 0, 90, 63).gameObject;
+		GameObject c = SB.Sprite ("cannon", prefabs, 0, 0, 0, 90, 63).gameObject;
 		SB.Box (c, 90, 63).center = new Vector3 (45, -31.5f, 0);
-		Sprite ("reloadArrow", c.transform, 72, -15, -1, 12, 12);
-		Sprite ("bar ammo", c.transform, 20, -58, -1, 50, 4);
-		Sprite ("bar ammo bg", c.transform, 20, -58, -0.5f, 50, 4);
+		SB.Sprite ("reloadArrow", c.transform, 72, -15, -1, 12, 12);
+		SB.Sprite ("bar ammo", c.transform, 20, -58, -1, 50, 4);
+		SB.Sprite ("bar ammo bg", c.transform, 20, -58, -0.5f, 50, 4);
 		for (int i = 1; i <= 3; i++)
-			Sprite ("exp_upgr" + i, c.transform, 72, -20 - i * 10, -1, 8, 8);
-		Sprite ("cannon select", c.transform, 45, -31, -2, 90, 63);
+			SB.Sprite ("exp_upgr" + i, c.transform, 72, -20 - i * 10, -1, 8, 8);
+		SB.Sprite ("cannon select", c.transform, 45, -31, -2, 90, 63);
 		t.instCannon = c;
 	}
 
@@ -132,8 +132,8 @@ public static class GameScene
 		level.txtLevel = Text ("txtLevel", level.panelLeft, 0, 0, true);
 		level.txtWave = Text ("txtWave", level.panelLeft, 0, -25, true);
 		level.txtMoney = Text ("txtMoney", level.panelLeft, 150, -60);
-		level.healthBar = Sprite ("healthBar", level.panelLeft, 0, -60, 0, 120, 10);
-		level.healthWeb = Sprite ("healthWeb", level.panelLeft, 0, -60, -1, 120, 10);
+		level.healthBar = SB.Sprite ("healthBar", level.panelLeft, 0, -60, 0, 120, 10);
+		level.healthWeb = SB.Sprite ("healthWeb", level.panelLeft, 0, -60, -1, 120, 10);
 
 		PanelRight pr = SB.Comp<PanelRight> ("panelRight", gui, 460, 0, -20);
 		level.panelRight = pr;
@@ -144,8 +144,8 @@ public static class GameScene
 		for (int i = 0; i < 3; i++) {
 			exButton b = Button<exButton> (names [i], pr.transform, 0, 120 - i * 80, 0, 60, 60);
 			rash [i] = SB.Add<RashButton> (b.gameObject);
-			rash [i].rash = Sprite ("rash", b.transform, 0, 0, -1, 60, 60);
-			icons [i] = Sprite ("iconRash" + (i + 1), b.transform, 0, 0, -2, 40, 40);
+			rash [i].rash = SB.Sprite ("rash", b.transform, 0, 0, -1, 60, 60);
+			icons [i] = SB.Sprite ("iconRash" + (i + 1), b.transform, 0, 0, -2, 40, 40);
 			counts [i] = Text ("txtRashCount" + (i + 1), b.transform, 20, -20);
 		}
 		pr.bt1 = rash [0].transform;
@@ -184,10 +184,10 @@ public static class GameScene
 		SB.Add<AlphaController> (info.gameObject);
 		SB.Add<exSpriteBorder> (info.gameObject).height = 90;
 		exAtlas icon = SB.Atlas ("atk", "rate_of_fire", "ammo", "fire_range", "armor", "health", "speed");
-		info.sp1 = Sprite ("sp1", info.transform, 0, 30, -1, 20, 20);
-		info.sp2 = Sprite ("sp2", info.transform, 0, 10, -1, 20, 20);
-		info.sp3 = Sprite ("sp3", info.transform, 0, -10, -1, 20, 20);
-		info.sp4 = Sprite ("sp4", info.transform, 0, -30, -1, 20, 20);
+		info.sp1 = SB.Sprite ("sp1", info.transform, 0, 30, -1, 20, 20);
+		info.sp2 = SB.Sprite ("sp2", info.transform, 0, 10, -1, 20, 20);
+		info.sp3 = SB.Sprite ("sp3", info.transform, 0, -10, -1, 20, 20);
+		info.sp4 = SB.Sprite ("sp4", info.transform, 0, -30, -1, 20, 20);
 		foreach (exSprite s in new[] { info.sp1, info.sp2, info.sp3, info.sp4 })
 			s.SetSprite (icon, 0);
 		info.txtName = Text ("txtName", info.transform, 0, 50, true, true);
@@ -215,8 +215,8 @@ public static class GameScene
 		GameMenu menu = SB.Comp<GameMenu> ("panelMenu", gui, 0, 800, -70);
 		menu.sliderMusic = Button<Slider> ("sliderMusic", menu.transform, 0, 150, -1, 200, 30);
 		menu.sliderSound = Button<Slider> ("sliderSound", menu.transform, 0, 100, -1, 200, 30);
-		menu.sliderMusic.thumb = Sprite ("thumb", menu.sliderMusic.transform, 0, 0, -1, 20, 30).transform;
-		menu.sliderSound.thumb = Sprite ("thumb", menu.sliderSound.transform, 0, 0, -1, 20, 30).transform;
+		menu.sliderMusic.thumb = SB.Sprite ("thumb", menu.sliderMusic.transform, 0, 0, -1, 20, 30).transform;
+		menu.sliderSound.thumb = SB.Sprite ("thumb", menu.sliderSound.transform, 0, 0, -1, 20, 30).transform;
 		menu.btResume = Button<exButtonText> ("btResume", menu.transform, 0, 40, -1, 160, 40);
 		menu.btRestart = Button<exButtonText> ("btRestart", menu.transform, 0, -20, -1, 160, 40);
 		menu.btQuit = Button<exButtonText> ("btQuit", menu.transform, 0, -80, -1, 160, 40);
@@ -253,7 +253,7 @@ public static class GameScene
 		PanelVictory victory = SB.Comp<PanelVictory> ("panelVictory", gui, 0, 800, -80);
 		victory.txtPoints = Text ("txtPoints", victory.transform, 0, 0);
 		for (int i = 0; i < 3; i++)
-			victory.stars [i] = Sprite ("star" + (i + 1), victory.transform, -60 + i * 60, 60, -1, 50, 50).gameObject;
+			victory.stars [i] = SB.Sprite ("star" + (i + 1), victory.transform, -60 + i * 60, 60, -1, 50, 50).gameObject;
 		victory.btContinue = Button<exButtonText> ("btContinue", victory.transform, -80, -100, -1, 140, 40);
 		victory.btRestart = Button<exButtonText> ("btPlayAgain", victory.transform, 80, -100, -1, 140, 40);
 		level.panelVictory = victory;
@@ -270,9 +270,9 @@ public static class GameScene
 		for (int i = 0; i < kinds.Length; i++)
 			kinds [i] = kinds [i].ToLower ();
 		ne.cardAtlas1 = ne.cardAtlas2 = ne.cardAtlas3 = SB.Atlas (kinds);
-		ne.card = Sprite ("card", ne.transform, 0, 40, -1, 200, 200).gameObject;
-		ne.iconDef = Sprite ("iconDef", ne.transform, -60, -60, -1, 30, 30);
-		ne.iconWeak = Sprite ("iconWeak", ne.transform, 60, -60, -1, 30, 30);
+		ne.card = SB.Sprite ("card", ne.transform, 0, 40, -1, 200, 200).gameObject;
+		ne.iconDef = SB.Sprite ("iconDef", ne.transform, -60, -60, -1, 30, 30);
+		ne.iconWeak = SB.Sprite ("iconWeak", ne.transform, 60, -60, -1, 30, 30);
 		exAtlas guns = SB.Atlas ("machinegun", "heavygun", "saw", "lightning");
 		ne.iconDef.SetSprite (guns, -1);
 		ne.iconWeak.SetSprite (guns, -1);
@@ -286,7 +286,7 @@ public static class GameScene
 
 		PanelNewCannon nc = SB.Comp<PanelNewCannon> ("panelNewCannon", gui, 0, 2000, -85);
 		nc.xmlInfo = SB.Data ("cannons.xml");
-		nc.card = Sprite ("card", nc.transform, 0, 40, -1, 200, 200);
+		nc.card = SB.Sprite ("card", nc.transform, 0, 40, -1, 200, 200);
 		nc.card.SetSprite (SB.Atlas ("h1_poster", "l1_poster", "s1_poster", "m1_poster"), 0);
 		nc.txtName = Text ("txtName", nc.transform, 0, 150, true);
 		nc.txtDescription = Text ("txtDescription", nc.transform, 0, -60, true);
@@ -309,16 +309,16 @@ public static class GameScene
 		h.bg.height = 130;
 		h.txtText = Text ("txtText", h.transform, 0, 0, true, true);
 		h.arrow = SB.Obj ("arrow", scale, 0, 3000, -40).transform;
-		h.arrowInside = Sprite ("arrowInside", h.arrow, 0, 0, 0, 40, 60);
-		h.handInside = Sprite ("handInside", h.arrow, 0, 0, -1, 40, 40).transform;
+		h.arrowInside = SB.Sprite ("arrowInside", h.arrow, 0, 0, 0, 40, 60);
+		h.handInside = SB.Sprite ("handInside", h.arrow, 0, 0, -1, 40, 40).transform;
 		Anim (h.handInside.gameObject, "anim hand down", 0.3f);
 		Anim (h.handInside.gameObject, "anim hand up", 0.3f);
 		h.hintCloud = SB.Comp<HintsCloud> ("hintCloud", gui, 2000, 2000, -40);
-		GameObject cloud = Sprite ("buy more cannons", h.hintCloud.transform, 0, 0, 0, 120, 40).gameObject;
+		GameObject cloud = SB.Sprite ("buy more cannons", h.hintCloud.transform, 0, 0, 0, 120, 40).gameObject;
 		SB.Add<AlphaController> (cloud);
 		h.hintCloud.clouds = new[] { cloud };
 		CannonGhost ghost = SB.Add<CannonGhost> (h.gameObject);
-		ghost.instGhost = Sprite ("ghost", prefabs, 0, 0, 0, 90, 63).gameObject;
+		ghost.instGhost = SB.Sprite ("ghost", prefabs, 0, 0, 0, 90, 63).gameObject;
 		ghost.instGhost.GetComponent<exSprite> ().SetSprite (SB.Atlas ("ghost_m", "ghost_h", "ghost_s", "ghost_l"), 0);
 		return h;
 	}
@@ -330,8 +330,8 @@ public static class GameScene
 		foreach (string g in new[] { "M", "H", "S", "E" }) {
 			foreach (string u in new[] { "1", "2", "3-1", "3-2", "4-1", "4-2" }) {
 				GameObject c = SB.Obj (g + "G " + u, prefabs);
-				Sprite ("bg", c.transform, 0, 0, 0, 90, 63);
-				Sprite ("floor", c.transform, -17, -20, -0.5f, 34, 20);
+				SB.Sprite ("bg", c.transform, 0, 0, 0, 90, 63);
+				SB.Sprite ("floor", c.transform, -17, -20, -0.5f, 34, 20);
 				MovieClip turr = Clip ("turr", c.transform, 6, 0, 0, -1, 60, 30);
 				SB.Obj ("bullet pos", turr.transform, 30, 0, 0);
 				f.cannons.Add (c);
@@ -375,10 +375,10 @@ public static class GameScene
 
 	static WaveIcon WaveIcon (string name, Transform gui)
 	{
-		WaveIcon w = SB.Add<WaveIcon> (Sprite (name, gui, 0, -150, -25, 60, 60).gameObject);
+		WaveIcon w = SB.Add<WaveIcon> (SB.Sprite (name, gui, 0, -150, -25, 60, 60).gameObject);
 		SB.Box (w.gameObject, 60, 60);
 		SB.Add<AlphaController> (w.gameObject);
-		w.skull = Sprite ("skull", w.transform, 0, 0, -1, 30, 30);
+		w.skull = SB.Sprite ("skull", w.transform, 0, 0, -1, 30, 30);
 		w.mcProgress = SB.Comp<PartialProgress> ("mcProgress", w.transform, 0, 0, -1);
 		SB.Fill (w.mcProgress);
 		w.cloud = SB.Comp<AlphaController> ("cloud", w.transform, 0, 50, -1);
@@ -389,7 +389,7 @@ public static class GameScene
 	static BuyButton BuyButton (string name, Transform parent, float x)
 	{
 		MouseInteractive mi = Button<MouseInteractive> (name, parent, x, 0, -1, 90, 80);
-		Frames (mi.gameObject, 4);
+		SB.Frames (mi.gameObject, 4);
 		BuyButton b = SB.Add<BuyButton> (mi.gameObject);
 		b.mi = mi;
 		return b;
@@ -397,14 +397,14 @@ public static class GameScene
 
 	static GameObject PathPiece (string name)
 	{
-		exSprite s = Sprite (name, prefabs, 0, 0, 0, 90, 10);
+		exSprite s = SB.Sprite (name, prefabs, 0, 0, 0, 90, 10);
 		SB.Add<exSpriteAnimation> (s.gameObject);
 		return s.gameObject;
 	}
 
 	static GameObject Glow (string name, Transform parent)
 	{
-		GameObject g = Sprite (name, parent, 0, 150, -5, 270, 400).gameObject;
+		GameObject g = SB.Sprite (name, parent, 0, 150, -5, 270, 400).gameObject;
 		Anim (g, "glow", 1);
 		g.SetActive (false);
 		return g;
@@ -421,7 +421,7 @@ public static class GameScene
 	{
 		SB.Camera ();
 		if (GameObject.Find ("background") == null)
-			Object.DontDestroyOnLoad (Sprite ("background", null, 0, 0, 5, 1024, 768).gameObject);
+			Object.DontDestroyOnLoad (SB.Sprite ("background", null, 0, 0, 5, 1024, 768).gameObject);
 		LoadNext ("game");
 	}
 
@@ -448,30 +448,12 @@ public static class GameScene
 
 	// ---- blank art
 
-	static exSprite Sprite (string name, Transform parent, float x, float y, float z, float w, float h)
-	{
-		exSprite s = SB.Comp<exSprite> (name, parent, x, y, z);
-		s.width = w;
-		s.height = h;
-		if (s.renderer == null)
-			SB.Add<MeshRenderer> (s.gameObject);
-		return s;
-	}
 
 	static MovieClip Clip (string name, Transform parent, int frames, float x, float y, float z, float w, float h)
 	{
-		return Frames (Sprite (name, parent, x, y, z, w, h).gameObject, frames);
+		return SB.Frames (SB.Sprite (name, parent, x, y, z, w, h).gameObject, frames);
 	}
 
-	static MovieClip Frames (GameObject go, int frames)
-	{
-		MovieClip mc = SB.Add<MovieClip> (go);
-		mc.framesNames = new string[frames];
-		for (int i = 0; i < frames; i++)
-			mc.framesNames [i] = go.name + " " + (i + 1);
-		mc.initialize ();
-		return mc;
-	}
 
 	static exSpriteFont Text (string name, Transform parent, float x, float y, bool localize = false, bool autoSize = false)
 	{
@@ -487,7 +469,7 @@ public static class GameScene
 
 	static T Button<T> (string name, Transform parent, float x, float y, float z, float w, float h) where T : Component
 	{
-		GameObject go = Sprite (name, parent, x, y, z, w, h).gameObject;
+		GameObject go = SB.Sprite (name, parent, x, y, z, w, h).gameObject;
 		SB.Box (go, w, h);
 		if (typeof(T) == typeof(exButton))
 			go.GetComponent<exSprite> ().SetSprite (SB.Atlas (), -1);

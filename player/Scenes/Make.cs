@@ -49,11 +49,12 @@ public static class Make
 		return cam;
 	}
 
-	// every public Component/GameObject field still unset gets a child object named after the field
-	public static void Fill (Component c)
+	// every public Component/GameObject field still unset gets a child object named after the field, but the named
+	// fields (the code sets them)
+	public static void Fill (Component c, params string[] skip)
 	{
 		foreach (FieldInfo f in c.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
-			if (f.GetValue (c) as UnityEngine.Object != null || f.IsDefined (typeof(HideInInspector), true))
+			if (Array.IndexOf (skip, f.Name) >= 0 || f.GetValue (c) as UnityEngine.Object != null || f.IsDefined (typeof(HideInInspector), true))
 				continue;
 			if (f.FieldType == typeof(GameObject))
 				f.SetValue (c, Obj (f.Name, c.transform));
@@ -62,6 +63,31 @@ public static class Make
 			else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract)
 				f.SetValue (c, Obj (f.Name, c.transform).AddComponent (f.FieldType));
 		}
+	}
+
+	public static exSprite Sprite (string name, Transform parent, float x, float y, float z, float w, float h)
+	{
+		exSprite s = Comp<exSprite> (name, parent, x, y, z);
+		s.width = w;
+		s.height = h;
+		return s;
+	}
+
+	// a clip's frame names: "name 1", "name 2", ...
+	public static string[] Names (string name, int count)
+	{
+		string[] names = new string[count];
+		for (int i = 0; i < count; i++)
+			names [i] = name + " " + (i + 1);
+		return names;
+	}
+
+	public static MovieClip Frames (GameObject go, int frames)
+	{
+		MovieClip mc = go.AddComponent<MovieClip> ();
+		mc.framesNames = Names (go.name, frames);
+		mc.initialize ();
+		return mc;
 	}
 
 	public static AudioClip Clip (string name, float length = 1)

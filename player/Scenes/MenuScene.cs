@@ -4,7 +4,6 @@
 // units around the camera; popups wait above it and slide down.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using SB = Make;
 
@@ -44,14 +43,14 @@ public static class MenuScene
 		mm.btOptions = Btn<MouseInteractive> ("btOptions", SB.Obj ("optionsHolder", top, 460, -50).transform, 0, 0, 70, 70).transform;
 		SB.Add<BtOptions> (mm.btOptions.gameObject);
 		SB.Add<AlphaController> (mm.btOptions.gameObject);
-		Transform btRadio = Sprite ("btRadio", SB.Obj ("radioHolder", top, 380, -50).transform, 0, 0, 0, 70, 70).transform;
+		Transform btRadio = SB.Sprite ("btRadio", SB.Obj ("radioHolder", top, 380, -50).transform, 0, 0, 0, 70, 70).transform;
 		SB.Add<AlphaController> (btRadio.gameObject);
 
 		mm.panelOptions = Options ();
 		mm.panelLanguage = Language ();
 		mm.panelCredits = Credits (bottom, btRadio);
 		mm.cannonImages = CannonImages ();
-		mm.bgPodval = Sprite ("bgPodval", null, 0, 3000, 5, 1024, 768).transform;
+		mm.bgPodval = SB.Sprite ("bgPodval", null, 0, 3000, 5, 1024, 768).transform;
 
 		// the challenge panel before the map: its buttons are named as the challenge tower ("challenge1")
 		PanelChallengeSelect select = ChallengeSelect ();
@@ -66,10 +65,10 @@ public static class MenuScene
 
 	static void Menu ()
 	{
-		mm.containerFon = Sprite ("containerFon", null, 0, 0, 20, 1024, 768).transform;
+		mm.containerFon = SB.Sprite ("containerFon", null, 0, 0, 20, 1024, 768).transform;
 		Transform menu = SB.Obj ("containerMenu", null, 0, 0, -5).transform;
 		mm.containerMenu = menu;
-		mm.spTitle = Sprite ("spTitle", menu, 0, 220, 0, 600, 150);
+		mm.spTitle = SB.Sprite ("spTitle", menu, 0, 220, 0, 600, 150);
 		mm.spTitle.SetSprite (art, art.GetIndexByName ("Steampunk_title_english"));
 		mm.btPlay = TextBtn ("btPlay", menu, 0, 20, "Play");
 		mm.btCredits = TextBtn ("btCredits", menu, 0, -80, "Credits");
@@ -84,7 +83,7 @@ public static class MenuScene
 		p.sliderSound = Slider ("sliderSound", p.transform, -20);
 		p.btAchSignOut = Btn<MouseInteractive> ("btAchSignOut", p.transform, -100, -80, 100, 40);
 		p.btFbSignOut = Btn<MouseInteractive> ("btFbSignOut", p.transform, 100, -80, 100, 40);
-		p.panelAbout = Sprite ("panelAbout", p.transform, 1100, 0, -5, 500, 400).gameObject.AddComponent<PanelAbout> ();
+		p.panelAbout = SB.Sprite ("panelAbout", p.transform, 1100, 0, -5, 500, 400).gameObject.AddComponent<PanelAbout> ();
 		SB.Box (p.panelAbout.gameObject, 500, 400);
 		SB.Add<MouseInteractive> (p.panelAbout.gameObject);
 		Text ("txtAbout", p.panelAbout.transform, 0, 0, "Steampunk Tower");
@@ -94,7 +93,7 @@ public static class MenuScene
 	static Slider Slider (string name, Transform parent, float y)
 	{
 		Slider s = Btn<Slider> (name, parent, 0, y, 200, 30);
-		s.thumb = Sprite ("thumb", s.transform, 0, 0, -1, 20, 30).transform;
+		s.thumb = SB.Sprite ("thumb", s.transform, 0, 0, -1, 20, 30).transform;
 		return s;
 	}
 
@@ -109,7 +108,7 @@ public static class MenuScene
 		p.buttons = new exButton[languages.Length];
 		for (int i = 0; i < languages.Length; i++) {
 			p.buttons [i] = Btn<exButton> (languages [i], container, -180 + 120 * i, 20, 110, 50);
-			Sprite ("flag", p.buttons [i].transform, 0, 0, -1, 40, 30).SetSprite (flags, i);
+			SB.Sprite ("flag", p.buttons [i].transform, 0, 0, -1, 40, 30).SetSprite (flags, i);
 		}
 		p.menuLangButton = Btn<exButton> ("btLanguage", mm.containerMenu, 0, -180, 90, 60);
 		return p;
@@ -158,7 +157,7 @@ public static class MenuScene
 		map.panelChallengeSelect = select;
 		select.map = map;
 
-		map.hello = Sprite ("hello", map.transform, 34, 9, -30, 400, 200).gameObject;
+		map.hello = SB.Sprite ("hello", map.transform, 34, 9, -30, 400, 200).gameObject;
 		SB.Add<AlphaController> (map.hello);
 		Anim (map.hello, "anim help show", "anim help hide");
 		map.btHelloOk = TextBtn ("btHelloOk", map.hello.transform, 0, -60, "OK");
@@ -167,7 +166,7 @@ public static class MenuScene
 		Transform arrows = SB.Obj ("arrowsAttack", map.transform, 0, 0, -2).transform;
 		map.arrowsAttack = new GameObject[3];
 		for (int i = 0; i < 3; i++) {
-			map.arrowsAttack [i] = Sprite ("arrowAttack" + (i + 1), arrows, -300 + 300 * i, 330, 0, 60, 40).gameObject;
+			map.arrowsAttack [i] = SB.Sprite ("arrowAttack" + (i + 1), arrows, -300 + 300 * i, 330, 0, 60, 40).gameObject;
 			SB.Add<AlphaController> (map.arrowsAttack [i]);
 		}
 		arrows.gameObject.SetActive (false);
@@ -202,9 +201,9 @@ public static class MenuScene
 	{
 		LevelButton b = Btn<LevelButton> (name, map, pos.x, pos.y, 80, 90);
 		b.smallPartsInst = Prefab<ParticleSystem> ("smallParts").gameObject;
-		b.circle = Sprite ("circle", b.transform, 0, -40, 0.1f, 90, 30);
-		b.shadow = Sprite ("shadow", b.transform, 10, -40, 0.2f, 90, 30);
-		exSprite grow = Sprite ("aniGrow", b.transform, 0, 0, -0.1f, 80, 90);
+		b.circle = SB.Sprite ("circle", b.transform, 0, -40, 0.1f, 90, 30);
+		b.shadow = SB.Sprite ("shadow", b.transform, 10, -40, 0.2f, 90, 30);
+		exSprite grow = SB.Sprite ("aniGrow", b.transform, 0, 0, -0.1f, 80, 90);
 		grow.color = new Color (1, 1, 1, 0);
 		b.aniGrow = SB.Add<exSpriteAnimation> (grow.gameObject);
 		SB.Add<GrowAnimEnd> (grow.gameObject);
@@ -216,14 +215,14 @@ public static class MenuScene
 		MapRoad r = SB.Comp<MapRoad> (name, roads);
 		for (int k = 1; k <= 4; k++) {
 			Vector3 p = Vector3.Lerp (from, to, k / 5f);
-			Sprite (k.ToString (), r.transform, p.x, p.y, 0, 16, 16);
+			SB.Sprite (k.ToString (), r.transform, p.x, p.y, 0, 16, 16);
 		}
 		return r;
 	}
 
 	static Transform Circle (string name, Transform map)
 	{
-		GameObject c = Sprite (name, map, 0, 0, -0.5f, 100, 40).gameObject;
+		GameObject c = SB.Sprite (name, map, 0, 0, -0.5f, 100, 40).gameObject;
 		SB.Add<AlphaController> (c);
 		Anim (c, "anim " + name);
 		c.SetActive (false);
@@ -239,8 +238,8 @@ public static class MenuScene
 		h.bg = SB.Add<exSpriteBorder> (h.gameObject);
 		h.txtText = Text ("txtHelp", h.transform, 0, 0, null);
 		h.arrow = SB.Obj ("helpArrow", map, 0, 3000, -46).transform;
-		h.arrowInside = Sprite ("arrowInside", h.arrow, 0, 0, 0, 40, 60);
-		h.handInside = Sprite ("handInside", h.arrow, 0, 0, -1, 40, 40).transform;
+		h.arrowInside = SB.Sprite ("arrowInside", h.arrow, 0, 0, 0, 40, 60);
+		h.handInside = SB.Sprite ("handInside", h.arrow, 0, 0, -1, 40, 40).transform;
 		return h;
 	}
 
@@ -249,8 +248,8 @@ public static class MenuScene
 		Zippelin z = SB.Comp<Zippelin> ("zippelin", map, 0, 0, -3);
 		z.mainMenu = mm;
 		z.speed = 40;
-		z.zippShadow = Sprite ("zippShadow", z.transform, 0, -40, 0.5f, 80, 20).gameObject;
-		z.zippBody = Frames (Sprite ("zippBody", z.transform, 0, 0, 0, 120, 60).gameObject, 4).gameObject;
+		z.zippShadow = SB.Sprite ("zippShadow", z.transform, 0, -40, 0.5f, 80, 20).gameObject;
+		z.zippBody = SB.Frames (SB.Sprite ("zippBody", z.transform, 0, 0, 0, 120, 60).gameObject, 4).gameObject;
 		GameObject path = SB.Obj ("zippPath", map).gameObject;
 		float[] xs = { -420, -150, 150, 420 };
 		for (int i = 0; i < xs.Length; i++)
@@ -267,8 +266,8 @@ public static class MenuScene
 		for (int i = 0; i < p.buttons.Length; i++) {
 			MouseInteractive b = Btn<MouseInteractive> ("challenge" + (i + 1), p.buttonsContainer, 100 * (i % 3), 60 - 90 * (i / 3), 80, 80);
 			SB.Add<AlphaController> (b.gameObject);
-			Sprite ("tower", b.transform, 0, 0, -0.1f, 60, 70);
-			SB.Add<ChallengeButton> (b.gameObject).lockIcon = Sprite ("lock", b.transform, 0, 0, -0.2f, 30, 30).gameObject;
+			SB.Sprite ("tower", b.transform, 0, 0, -0.1f, 60, 70);
+			SB.Add<ChallengeButton> (b.gameObject).lockIcon = SB.Sprite ("lock", b.transform, 0, 0, -0.2f, 30, 30).gameObject;
 			p.buttons [i] = b;
 		}
 		p.gameObject.SetActive (false);
@@ -278,11 +277,11 @@ public static class MenuScene
 	static PanelRanksCurrent RanksCurrent (Transform top)
 	{
 		PanelRanksCurrent p = SB.Comp<PanelRanksCurrent> ("panelRanksCurrent", top, -1300, -50);
-		p.mcCurrentRank = Frames (Btn<MouseInteractive> ("mcCurrentRank", p.transform, 40, 0, 60, 60).gameObject, Utilites.TOTAL_RANKS);
+		p.mcCurrentRank = SB.Frames (Btn<MouseInteractive> ("mcCurrentRank", p.transform, 40, 0, 60, 60).gameObject, Utilites.TOTAL_RANKS);
 		p.bgName = Btn<MouseInteractive> ("bgName", p.transform, 180, 0, 200, 40).transform;
 		p.txtRank = Text ("txtRank", p.transform, 170, 0, null);
 		PanelMaxStoreys s = SB.Comp<PanelMaxStoreys> ("panelMaxStoreys", p.transform, 0, -55);
-		s.bg = Sprite ("bgMaxStoreys", s.transform, 0, 0, 0.1f, 200, 40);
+		s.bg = SB.Sprite ("bgMaxStoreys", s.transform, 0, 0, 0.1f, 200, 40);
 		s.txtMaxStoreys = Text ("txtMaxStoreys", s.transform, 0, 0, "Max storeys:");
 		s.txtMaxStoreysNumber = Text ("txtMaxStoreysNumber", s.transform, 150, 0, "3");
 		p.panelMaxStoreys = s;
@@ -294,7 +293,7 @@ public static class MenuScene
 	{
 		PanelRanks p = Popup<PanelRanks> ("panelRanks", 900);
 		p.xml = SB.Data ("ranks.xml");
-		p.spImg = Frames (Sprite ("spImg", p.transform, 0, 60, -1, 120, 120).gameObject, Utilites.TOTAL_RANKS);
+		p.spImg = SB.Frames (SB.Sprite ("spImg", p.transform, 0, 60, -1, 120, 120).gameObject, Utilites.TOTAL_RANKS);
 		p.congrText = Key (Text ("congrText", p.transform, 0, 150, null), "New rank: XXX");
 		p.textAddTP = Text ("textAddTP", p.transform, 0, -40, null);
 		p.textAddStorey = Text ("textAddStorey", p.transform, 0, -80, "+1 storey");
@@ -306,7 +305,7 @@ public static class MenuScene
 	static PanelStatistic Statistic ()
 	{
 		PanelStatistic p = Popup<PanelStatistic> ("panelStatistic", 900);
-		p.card = Frames (Sprite ("card", p.transform, -250, 50, -1, 150, 200).gameObject, Utilites.TOTAL_RANKS);
+		p.card = SB.Frames (SB.Sprite ("card", p.transform, -250, 50, -1, 150, 200).gameObject, Utilites.TOTAL_RANKS);
 		p.btFacebook = Btn<exButtonScale> ("btStatisticFacebook", p.transform, -150, -200, 120, 50);
 		p.btClose = TextBtn ("btStatisticClose", p.transform, 100, -200, "OK");
 		p.btCloseX = Btn<exButton> ("btStatisticCloseX", p.transform, 260, 200, 50, 50);
@@ -316,7 +315,7 @@ public static class MenuScene
 		p.textRank = Text ("textRank", p.transform, -250, -90, "Rank:");
 		p.txtRank = Text ("txtStatisticRank", p.transform, -150, -90, null);
 		p.txtNextRank = Key (Text ("txtNextRank", p.transform, -200, -130, null), "Next rank:");
-		p.iconTP = Sprite ("iconTP", p.transform, 200, 160, -1, 30, 30);
+		p.iconTP = SB.Sprite ("iconTP", p.transform, 200, 160, -1, 30, 30);
 		return p;
 	}
 
@@ -337,7 +336,7 @@ public static class MenuScene
 		p.txtTitle = Text ("txtBriefingTitle", p.transform, 0, 120, null);
 		p.stars = new GameObject[3];
 		for (int i = 0; i < 3; i++)
-			p.stars [i] = Sprite ("star" + (i + 1), p.transform, -60 + 60 * i, 40, -1, 50, 50).gameObject;
+			p.stars [i] = SB.Sprite ("star" + (i + 1), p.transform, -60 + 60 * i, 40, -1, 50, 50).gameObject;
 		p.btPlay = TextBtn ("btBriefingPlay", p.transform, 0, -100, "Play");
 		p.btClose = Btn<exButton> ("btBriefingClose", p.transform, 220, 170, 50, 50);
 		return p;
@@ -347,7 +346,7 @@ public static class MenuScene
 	{
 		PanelChallenge p = Popup<PanelChallenge> ("panelChallenge", 900, -70);
 		p.txtTitle = Text ("txtChallengeTitle", p.transform, 0, 120, null);
-		p.iconWon = Sprite ("iconWon", p.transform, 0, 40, -1, 60, 60).gameObject;
+		p.iconWon = SB.Sprite ("iconWon", p.transform, 0, 40, -1, 60, 60).gameObject;
 		p.btPlay = TextBtn ("btChallengePlay", p.transform, 0, -100, "Play");
 		p.btClose = Btn<exButton> ("btChallengeClose", p.transform, 220, 170, 50, 50);
 		return p;
@@ -358,7 +357,7 @@ public static class MenuScene
 		PanelInfo p = SB.Comp<PanelInfo> (name, null, 0, 900, -94);
 		p.bg = Btn<BoxCollider> (name + " bg", p.transform, 0, 0, 2048, 1536, 1).GetComponent<exSprite> ();
 		p.bg.color = new Color (0, 0, 0, 0.6f);
-		p.panel = Sprite (name + " panel", p.transform, 0, 0, 0, 500, 300);
+		p.panel = SB.Sprite (name + " panel", p.transform, 0, 0, 0, 500, 300);
 		SB.Add<AlphaController> (p.panel.gameObject);
 		p.txtName = Text (name + " text", p.panel.transform, 0, 60, null);
 		p.btOk = Btn<MouseInteractive> (name + " ok", p.panel.transform, 0, -100, 160, 50);
@@ -377,9 +376,9 @@ public static class MenuScene
 		g.btHG = Tab ("btHG", g.transform, 40);
 		g.btEG = Tab ("btEG", g.transform, -40);
 		g.btSG = Tab ("btSG", g.transform, -120);
-		g.iconHG = Sprite ("iconHG", g.btHG.transform, 0, 0, -1, 60, 50);
-		g.iconEG = Sprite ("iconEG", g.btEG.transform, 0, 0, -1, 60, 50);
-		g.iconSG = Sprite ("iconSG", g.btSG.transform, 0, 0, -1, 60, 50);
+		g.iconHG = SB.Sprite ("iconHG", g.btHG.transform, 0, 0, -1, 60, 50);
+		g.iconEG = SB.Sprite ("iconEG", g.btEG.transform, 0, 0, -1, 60, 50);
+		g.iconSG = SB.Sprite ("iconSG", g.btSG.transform, 0, 0, -1, 60, 50);
 		string[] upgrs = { "1", "2", "3-1", "3-2", "4-1", "4-2" };
 		float[,] pos = { { -250, 0 }, { -100, 0 }, { 50, 110 }, { 50, -110 }, { 200, 110 }, { 200, -110 } };
 		g.buttonsUpgr = new UpgrButton[upgrs.Length];
@@ -387,7 +386,7 @@ public static class MenuScene
 			g.buttonsUpgr [i] = UpgrButton ("upgr" + upgrs [i], g.transform, pos [i, 0], pos [i, 1]);
 		g.btBuyUpgrade = Btn<btBuy> ("btBuyUpgrade", g.transform, 300, -250, 160, 50);
 		g.btBuyUpgrade.txtPrice = Text ("txtBuyPrice", g.btBuyUpgrade.transform, 0, -10, null);
-		Fill (g.btBuyUpgrade, "sp");
+		SB.Fill (g.btBuyUpgrade, "sp");
 		g.btDone = TextBtn ("btDone", g.transform, 420, -320, "Done");
 		g.btUndo = TextBtn ("btUndo", g.transform, 250, -320, "Undo");
 		g.btReset = TextBtn ("btReset", g.transform, 80, -320, "Reset");
@@ -408,7 +407,7 @@ public static class MenuScene
 		g.smallPartsInst = Prefab<ParticleSystem> ("smallPartsLab").gameObject;
 		g.ipadGear1 = Gear (g.transform, -480, 330);
 		g.ipadGear2 = Gear (g.transform, 480, -330);
-		Fill (g, "btCurSelected");
+		SB.Fill (g, "btCurSelected");
 		return g;
 	}
 
@@ -420,25 +419,25 @@ public static class MenuScene
 	static exCheckbox Tab (string name, Transform lab, float y)
 	{
 		exCheckbox c = Btn<exCheckbox> (name, lab, -420, y, 80, 70);
-		Sprite ("locked icon", c.transform, 30, 25, -1, 20, 20);
+		SB.Sprite ("locked icon", c.transform, 30, 25, -1, 20, 20);
 		return c;
 	}
 
 	static UpgrButton UpgrButton (string name, Transform lab, float x, float y)
 	{
 		UpgrButton b = Btn<MouseInteractive> (name, lab, x, y, 110, 110, -5).gameObject.AddComponent<UpgrButton> ();
-		b.line = Sprite ("line", b.transform, 0, 0, 1, 10, 4).transform;
+		b.line = SB.Sprite ("line", b.transform, 0, 0, 1, 10, 4).transform;
 		b.txtPrice = Text ("txtPrice", b.transform, 0, -45, null);
 		b.matNormal = new Material ();
 		b.matGray = new Material ();
-		Fill (b, "prevButton");
+		SB.Fill (b, "prevButton");
 		return b;
 	}
 
 	static UpgrIcon UpgrIcon (string name, Transform lab, float x)
 	{
 		UpgrIcon u = SB.Comp<UpgrIcon> (name, lab, x, -200);
-		u.icon = Sprite ("icon", u.transform, 0, 0, 0, 60, 60);
+		u.icon = SB.Sprite ("icon", u.transform, 0, 0, 0, 60, 60);
 		u.title = Text ("title", u.transform, 0, 40, null);
 		u.descr = Text ("descr", u.transform, 0, -40, null);
 		return u;
@@ -454,7 +453,7 @@ public static class MenuScene
 	static PanelShop Shop ()
 	{
 		PanelShop p = Popup<PanelShop> ("panelShop", 800);
-		p.btSelector = Sprite ("shopSelector", p.transform, 0, 0, 0.5f, 210, 260).transform;
+		p.btSelector = SB.Sprite ("shopSelector", p.transform, 0, 0, 0.5f, 210, 260).transform;
 		p.btClose = TextBtn ("btShopClose", p.transform, 0, -250, "Close");
 		p.btCloseX = Btn<exButton> ("btShopCloseX", p.transform, 330, 230, 50, 50);
 		p.btTps = new List<exButton> ();
@@ -482,7 +481,7 @@ public static class MenuScene
 	{
 		CannonImages c = SB.Comp<CannonImages> ("cannonImages", prefabs);
 		foreach (string n in cannons)
-			Sprite (n, c.transform, 0, 0, 0, 80, 60);
+			SB.Sprite (n, c.transform, 0, 0, 0, 80, 60);
 		return c;
 	}
 
@@ -504,8 +503,8 @@ public static class MenuScene
 		e.lockedMaterial = new Material ();
 		e.buttons = List (e.transform, Enum.GetNames (typeof(EnemyType)));
 		foreach (string n in new[] { "spHealth", "spWeakness", "spDefeat" })
-			typeof(PanelEncContainerEnemies).GetField (n).SetValue (e, Sprite (n, e.transform, 0, 0, 0, 30, 30));
-		Fill (e);
+			typeof(PanelEncContainerEnemies).GetField (n).SetValue (e, SB.Sprite (n, e.transform, 0, 0, 0, 30, 30));
+		SB.Fill (e);
 		p.containerEnemies = e.transform;
 
 		PanelEncContainerCannons c = Container<PanelEncContainerCannons> ("containerCannons", p.transform);
@@ -515,7 +514,7 @@ public static class MenuScene
 		string[] posters = Array.ConvertAll (cannons, n => n + "_poster");
 		c.atlasPosters1 = SB.Atlas (posters);
 		c.atlasPosters2 = SB.Atlas ();
-		Fill (c);
+		SB.Fill (c);
 		p.containerCannons = c.transform;
 
 		PanelEncContainerHelp h = Container<PanelEncContainerHelp> ("containerHelp", p.transform);
@@ -524,10 +523,10 @@ public static class MenuScene
 		for (int i = 0; i < helps.Length; i++)
 			helps [i] = "help" + (i + 1);
 		h.buttons = List (h.transform, helps);
-		Fill (h);
+		SB.Fill (h);
 		p.containerHelp = h.transform;
 
-		Fill (p, "btCurSelected", "containerCurrent");
+		SB.Fill (p, "btCurSelected", "containerCurrent");
 		return p;
 	}
 
@@ -577,7 +576,7 @@ public static class MenuScene
 	static HintsCloud Clouds (string name, Transform parent, float x, float y, string cloud)
 	{
 		HintsCloud h = SB.Comp<HintsCloud> (name, parent, x, y, -10);
-		GameObject c = Sprite (cloud, h.transform, 0, 0, 0, 160, 60).gameObject;
+		GameObject c = SB.Sprite (cloud, h.transform, 0, 0, 0, 160, 60).gameObject;
 		SB.Add<AlphaController> (c);
 		Text ("txt " + cloud, c.transform, 0, 0, cloud);
 		h.clouds = new[] { c };
@@ -596,13 +595,6 @@ public static class MenuScene
 		return t != null ? t.GetComponent<T> () : SB.Comp<T> (name, prefabs);
 	}
 
-	static exSprite Sprite (string name, Transform parent, float x, float y, float z, float w, float h)
-	{
-		exSprite s = SB.Comp<exSprite> (name, parent, x, y, z);
-		s.width = w;
-		s.height = h;
-		return s;
-	}
 
 	static exSpriteFont Text (string name, Transform parent, float x, float y, string text)
 	{
@@ -619,7 +611,7 @@ public static class MenuScene
 
 	static T Btn<T> (string name, Transform parent, float x, float y, float w, float h, float z = -1) where T : Component
 	{
-		GameObject go = Sprite (name, parent, x, y, z, w, h).gameObject;
+		GameObject go = SB.Sprite (name, parent, x, y, z, w, h).gameObject;
 		SB.Box (go, w, h);
 		return go.GetComponent<T> () ?? SB.Add<T> (go);
 	}
@@ -631,14 +623,6 @@ public static class MenuScene
 		return b;
 	}
 
-	static MovieClip Frames (GameObject go, int frames)
-	{
-		MovieClip mc = SB.Add<MovieClip> (go);
-		mc.framesNames = new string[frames];
-		for (int i = 0; i < frames; i++)
-			mc.framesNames [i] = go.name + " " + (i + 1);
-		return mc;
-	}
 
 	static void Anim (GameObject go, params string[] clips)
 	{
@@ -647,20 +631,6 @@ public static class MenuScene
 			a.AddClip (c, 0.5f);
 	}
 
-	// as Make.Fill, leaving the named fields (the code sets them) empty
-	static void Fill (Component c, params string[] skip)
-	{
-		foreach (FieldInfo f in c.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance)) {
-			if (Array.IndexOf (skip, f.Name) >= 0 || f.GetValue (c) as UnityEngine.Object != null || f.IsDefined (typeof(HideInInspector), true))
-				continue;
-			if (f.FieldType == typeof(GameObject))
-				f.SetValue (c, SB.Obj (f.Name, c.transform));
-			else if (f.FieldType == typeof(Transform))
-				f.SetValue (c, SB.Obj (f.Name, c.transform).transform);
-			else if (typeof(Component).IsAssignableFrom (f.FieldType) && !f.FieldType.IsAbstract)
-				f.SetValue (c, SB.Obj (f.Name, c.transform).AddComponent (f.FieldType));
-		}
-	}
 
 	// every new object gets a renderer, every sprite the art atlas, every text a UILocalize and an auto size
 	static void Dress (HashSet<GameObject> before)

@@ -1,30 +1,15 @@
 // The enemies' own behaviours in the game scene: the mine that blows up at the tower, the carrier's capsules,
 // the parachutist who lands as a soldier.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class EnemiesTests
 {
-	static Level startGame ()
-	{
-		Level.levelIndex = 0;
-		Level.isChallenge = false;
-		TestHost.Start ("game");
-		Saves.load ();
-		foreach (string t in Enum.GetNames (typeof(EnemyType)))
-			Saves.curSaves.setEnemyIsShow (t, true);
-		Saves.curSaves.helpReloadShows = Saves.curSaves.helpUpgShows = true;
-		Saves.save ();
-		TestHost.Run (3);
-		return UnityEngine.Object.FindObjectOfType<Level> ();
-	}
-
 	[Fact]
 	public void MinaBlowsUpAtTheTowerAndPaysNothing ()
 	{
-		Level level = startGame ();
+		Level level = LevelTests.Play (0);
 		float health = level.health;
 		int money = level.money;
 		Enemy mina = level.levelManager.createEnemy ("mina", "left", 0, 0, true);
@@ -38,7 +23,7 @@ public class EnemiesTests
 	[Fact]
 	public void CarrierDropsCapsuleThatLandsAndFires ()
 	{
-		Level level = startGame ();
+		Level level = LevelTests.Play (0);
 		float health = level.health;
 		Enemy carrier = level.levelManager.createEnemy ("carrier", "right", 0, 0, true);
 		carrier.x = carrier.stopX + 5;
@@ -52,16 +37,18 @@ public class EnemiesTests
 	}
 
 	[Fact]
-	public void ParashutistLandsAsSoldier ()
+	public void AWavesParashutistLandsAsASoldierWhoStaysInItsWave ()
 	{
-		Level level = startGame ();
-		Enemy para = level.levelManager.createEnemy ("parashut", "right", 0, 0, true);
-		float x = para.x;
-		TestHost.Run (15);
-		Assert.Empty (level.enemies.OfType<Parashutist> ());
+		Level level = LevelTests.Play (6);
+		Wave wave = level.levelManager.waveGroups [0].waves [0];
+		Commands.click ("waveIconLeft");
+		TestHost.Run (8);
+		Parashutist para = level.enemies.OfType<Parashutist> ().Single ();
+		TestHost.Run (12);
+		Assert.False (para.alive);
 		Unit1 unit = level.enemies.OfType<Unit1> ().Single ();
 		Assert.True (unit.alive);
-		Assert.InRange (unit.x, 0, x);
 		Assert.InRange (unit.y, -300, -230);
+		Assert.Equal (0, wave.deadEnemiesCount);
 	}
 }

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 public class LevelTests
 {
 	// starts level index (0 = "Level 1") with every enemy already met and the reload/upgrade hints seen
-	static Level Play (int index, bool challenge = false, Action<SavesProfile> setup = null)
+	public static Level Play (int index, bool challenge = false, Action<SavesProfile> setup = null)
 	{
 		Level.levelIndex = index;
 		Level.isChallenge = challenge;
@@ -261,7 +261,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheShopsPurchaseIsRefusedByTheUnpaidStoreAndCreditsNothing ()
+	public void TheShopsEtherPackAddsItsChargesToItsWeaponOnlyWhenPaid ()
 	{
 		Level level = Play (4);
 		Click ("btShop");
@@ -272,6 +272,14 @@ public class LevelTests
 		Assert.Equal (0, level.rashCount1);
 		Saves.load ();
 		Assert.Equal (0, Saves.curSaves.rashCount1);
+
+		IAPStore.purchasesAllowed = true;
+		Click ("btEtherRed2");
+		Assert.Equal (12, level.rashCount1);
+		Assert.Equal (0, level.rashCount3);
+		Saves.load ();
+		Assert.Equal (12, Saves.curSaves.rashCount1);
+		Assert.True (Saves.curSaves.userHasBoughtSomething);
 
 		Click ("btClose");
 		Assert.Equal (GameState.GAME, level.state);
@@ -399,18 +407,13 @@ public class LevelTests
 			Host.Step ();
 		}
 		Assert.Same (e, c.curEnemy);
-	}
 
-	[Fact]
-	public void ASoldierStoppedAtTheTowerIsStillInTheFloorsCannonsReach ()
-	{
-		Level level = Play (4);
-		BuyMachineGun (level);
-		Drag (level, 0, 1, 1, 0);
-		Enemy e = Spawn (level, "unit1", "left");
-		e.x = e.stopX;
+		// a soldier stopped at the tower's foot is still within the floor cannon's aim
+		e.hit (10000, new Bullet (), false, false, false);
+		Enemy soldier = Spawn (level, "unit1", "left");
+		soldier.x = soldier.stopX;
 		TestHost.Run (15);
-		Assert.False (e.alive);
+		Assert.False (soldier.alive);
 	}
 
 	[Fact]

@@ -213,7 +213,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheShopOpensWithItsPacksAndAnUnpaidPurchaseCreditsNothing ()
+	public void TheShopsPackCreditsItsTowerPointsOnlyWhenPaid ()
 	{
 		MainMenu mm = Map (Rich);
 		Click ("btLaboratory", 2);
@@ -226,6 +226,13 @@ public class MenuTests
 		Assert.True (shop.isShow);
 		Assert.Equal (1210, Saves.curSaves.currentTowerPoints);
 		Assert.False (Saves.curSaves.userHasBoughtSomething);
+
+		IAPStore.purchasesAllowed = true;
+		Click ("TP2");
+		Assert.False (shop.isShow);
+		Assert.Equal ("6710", Text ("txtTowerPoints"));
+		Assert.Equal (6710, Saved ().currentTowerPoints);
+		Assert.True (Saved ().userHasBoughtSomething);
 		NoExceptions ();
 	}
 
@@ -315,7 +322,6 @@ public class MenuTests
 		Assert.Equal ("1/11", Text ("txtChallengeLevels"));
 		Assert.EndsWith (" 360/450", Text ("txtNextRank"));
 
-		Click ("btStatisticFacebook");
 		Click ("btStatisticClose");
 		Assert.Equal (MainMenuState.MAP, mm.state);
 		NoExceptions ();

@@ -147,7 +147,6 @@ public class PanelShopGame : MonoBehaviour {
 	}
 
 	public void show(Level level){
-		if (gameObject.activeSelf) return;
 		this.level = level;
 		prevState = level.state;
 		level.state = GameState.MENU;

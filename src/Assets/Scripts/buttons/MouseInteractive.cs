@@ -11,7 +11,7 @@ public class MouseInteractive : MonoBehaviour
 
 	private bool pressed;
 
-	void OnMouseDown ()
+	protected void OnMouseDown ()
 	{
 		if (!enabled) {
 			return;
@@ -20,7 +20,7 @@ public class MouseInteractive : MonoBehaviour
 		raise (onMouseDown);
 	}
 
-	void OnMouseUp ()
+	protected void OnMouseUp ()
 	{
 		if (pressed) {
 			pressed = false;
@@ -28,14 +28,14 @@ public class MouseInteractive : MonoBehaviour
 		}
 	}
 
-	void OnMouseUpAsButton ()
+	protected void OnMouseUpAsButton ()
 	{
 		if (enabled) {
 			raise (onClick);
 		}
 	}
 
-	void OnMouseExit ()
+	protected void OnMouseExit ()
 	{
 		if (pressed) {
 			pressed = false;

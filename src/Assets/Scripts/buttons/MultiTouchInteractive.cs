@@ -1,17 +1,10 @@
-using System;
 using UnityEngine;
 
 // MouseInteractive for several fingers at once: each touch that begins on its collider presses it, and ends as a click
 // if it ends there. Without touches the mouse works as for MouseInteractive.
-public class MultiTouchInteractive : MonoBehaviour
+public class MultiTouchInteractive : MouseInteractive
 {
-	public event EventHandler onClick;
-	public event EventHandler onMouseDown;
-	public event EventHandler onMouseUp;
-	public event EventHandler onMouseOut;
-
 	private int finger = -1;
-	private bool mousePressed;
 
 	protected virtual void Start ()
 	{
@@ -24,12 +17,14 @@ public class MultiTouchInteractive : MonoBehaviour
 			bool over = isOver (t.position);
 			if (t.phase == TouchPhase.Began && finger == -1 && over) {
 				finger = t.fingerId;
-				raise (onMouseDown);
+				OnMouseDown ();
 			} else if (t.fingerId == finger && t.phase == TouchPhase.Ended) {
 				finger = -1;
-				raise (over ? onMouseUp : onMouseOut);
 				if (over) {
-					raise (onClick);
+					OnMouseUp ();
+					OnMouseUpAsButton ();
+				} else {
+					OnMouseExit ();
 				}
 			}
 		}
@@ -39,43 +34,5 @@ public class MultiTouchInteractive : MonoBehaviour
 	{
 		RaycastHit hit;
 		return Camera.main != null && Physics.Raycast (Camera.main.ScreenPointToRay (screenPos), out hit) && hit.transform == transform;
-	}
-
-	void OnMouseDown ()
-	{
-		if (enabled) {
-			mousePressed = true;
-			raise (onMouseDown);
-		}
-	}
-
-	void OnMouseUp ()
-	{
-		if (mousePressed) {
-			mousePressed = false;
-			raise (onMouseUp);
-		}
-	}
-
-	void OnMouseUpAsButton ()
-	{
-		if (enabled) {
-			raise (onClick);
-		}
-	}
-
-	void OnMouseExit ()
-	{
-		if (mousePressed) {
-			mousePressed = false;
-			raise (onMouseOut);
-		}
-	}
-
-	private void raise (EventHandler e)
-	{
-		if (e != null) {
-			e (this, EventArgs.Empty);
-		}
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class Unit1 : Enemy
+public class Unit1 : Infantry
 {
 	public override void initParams()
 	{
@@ -14,33 +14,5 @@ public class Unit1 : Enemy
 		this.speed = 0.8f;
 		this.shootSpeed = 1500f;
 		this.modifers["gunAdd"] = 30f;
-	}
-
-	public override void initialize(Level level)
-	{
-		this.collideRadiuses.Add(new CollideRadius(this, 0f, 25f, 15f, false));
-		this.walk1 = 1;
-		this.walk2 = 10;
-		this.aim1 = 11;
-		this.aim2 = 13;
-		this.shoot1 = 13;
-		this.shoot2 = 17;
-		this.shootFrame = 15;
-		base.initialize(level);
-		this.stopX = Utilites.randomNumber(180f, 200f) * base.scaleX;
-		this.die1 = 18;
-		this.die2 = this.mcEnemy.totalFrames;
-		this.selectRct = new Rect(0f, 0f, 40f, 16f);
-	}
-
-	// infantry keeps to the rows of its side
-	public override string side
-	{
-		get { return base.side; }
-		set
-		{
-			base.side = value;
-			this.y = this.level.getUnitY(value);
-		}
 	}
 }
