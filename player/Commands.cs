@@ -1,4 +1,4 @@
-// The player's commands: wait SECONDS, click OBJECTNAME, mouse X Y down|up, key KEYCODE, screen.
+// The player's commands: wait SECONDS, click OBJECTNAME, mouse X Y down|up, touch X Y began|moved|ended, key KEYCODE, screen.
 using System;
 using System.Globalization;
 using System.IO;
@@ -24,6 +24,12 @@ public static class Commands
 		case "mouse":
 			string[] m = arg.Split (' ');
 			Host.SetMouse (new Vector3 (float.Parse (m [0], CultureInfo.InvariantCulture), float.Parse (m [1], CultureInfo.InvariantCulture), 0), m [2] == "down");
+			Host.Step (frame);
+			break;
+		case "touch":
+			string[] p = arg.Split (' ');
+			Vector2 at = new Vector2 (float.Parse (p [0], CultureInfo.InvariantCulture), float.Parse (p [1], CultureInfo.InvariantCulture));
+			Host.SetTouches (new[] { new Touch { position = at, phase = (TouchPhase)Enum.Parse (typeof(TouchPhase), p [2], true) } });
 			Host.Step (frame);
 			break;
 		case "key":

@@ -176,11 +176,12 @@ public static class GameScene
 		level.bottomMenu.btLightning = BuyButton ("btLightning", level.bottomMenu.transform, 50);
 		level.bottomMenu.btSaws = BuyButton ("btSaws", level.bottomMenu.transform, 150);
 		level.bottomMenuUpgr = SB.Comp<BottomUpgradeMenu> ("bottomMenuUpgr", gui, 0, -425, -30);
-		level.bottomMenuUpgr.btUpgrade1 = BuyButton ("btUpgrade1", level.bottomMenuUpgr.transform, -100);
-		level.bottomMenuUpgr.btUpgrade2 = BuyButton ("btUpgrade2", level.bottomMenuUpgr.transform, 0);
+		// beside the basement cell (x -45..45) that the menu's row crosses
+		level.bottomMenuUpgr.btUpgrade1 = BuyButton ("btUpgrade1", level.bottomMenuUpgr.transform, -200);
+		level.bottomMenuUpgr.btUpgrade2 = BuyButton ("btUpgrade2", level.bottomMenuUpgr.transform, -100);
 		level.bottomMenuUpgr.btSell = BuyButton ("btSell", level.bottomMenuUpgr.transform, 100);
 
-		UnitInfoPanel info = SB.Comp<UnitInfoPanel> ("unitInfoPanel", gui, -300, 250, -40);
+		UnitInfoPanel info = SB.Comp<UnitInfoPanel> ("unitInfoPanel", gui, 0, 250, -40);
 		SB.Add<AlphaController> (info.gameObject);
 		SB.Add<exSpriteBorder> (info.gameObject).height = 90;
 		exAtlas icon = SB.Atlas ("atk", "rate_of_fire", "ammo", "fire_range", "armor", "health", "speed");

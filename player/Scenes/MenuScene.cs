@@ -157,11 +157,23 @@ public static class MenuScene
 		map.panelChallengeSelect = select;
 		select.map = map;
 
-		map.hello = SB.Sprite ("hello", map.transform, 34, 9, -30, 400, 200).gameObject;
+		map.hello = SB.Sprite ("hello", map.transform, 34, 9, -30, 420, 260).gameObject;
 		SB.Add<AlphaController> (map.hello);
 		Anim (map.hello, "anim help show", "anim help hide");
-		map.btHelloOk = TextBtn ("btHelloOk", map.hello.transform, 0, -60, "OK");
-		Text ("txtHello", map.hello.transform, 0, 40, "Welcome to the tower, commander!");
+		// FirstHintHelper lays the hello out: the OK button, labelled on itself, under the text as long as it wraps
+		FirstHintHelper layout = SB.Add<FirstHintHelper> (map.hello);
+		layout.bg = SB.Comp<exSpriteBorder> ("helloBg", map.hello.transform, -210, 130, 0.1f);
+		layout.bg.width = 420;
+		layout.bg.height = 260;
+		layout.bg.anchor = exPlane.Anchor.TopLeft;
+		layout.txtBounds = SB.Sprite ("txtBounds", map.hello.transform, 0, 100, 0.05f, 335, 150);
+		layout.txt = Key (Text ("txtHello", map.hello.transform, 0, 100, null), "Map_Hello");
+		layout.txt.anchor = exPlane.Anchor.TopCenter;
+		layout.txt.useMultiline = true;
+		SB.Add<exSpriteFontAutoSize> (layout.txt.gameObject).maxWidth = 335;
+		map.btHelloOk = Btn<exButtonText> ("btHelloOk", map.hello.transform, 0, -80, 160, 50);
+		Key (SB.Add<exSpriteFont> (map.btHelloOk.gameObject), "OK");
+		layout.button = map.btHelloOk.gameObject;
 		map.hello.SetActive (false);
 		Transform arrows = SB.Obj ("arrowsAttack", map.transform, 0, 0, -2).transform;
 		map.arrowsAttack = new GameObject[3];
@@ -461,9 +473,9 @@ public static class MenuScene
 			exButton b = Btn<exButton> ("TP" + (i + 1), p.transform, -330 + 220 * i, 0, 200, 250);
 			Text ("txtCount", b.transform, 0, 60, null);
 			Text ("txtPrice", b.transform, 0, -80, "$");
-			Text ("txtFree", b.transform, 0, -80, "Free");
 			p.btTps.Add (b);
 		}
+		Key (Text ("txtFree", p.btTps [2].transform, 0, -80, "Free"), "Free");
 		p.gameObject.SetActive (false);
 		return p;
 	}
@@ -523,6 +535,7 @@ public static class MenuScene
 		for (int i = 0; i < helps.Length; i++)
 			helps [i] = "help" + (i + 1);
 		h.buttons = List (h.transform, helps);
+		h.minX = h.buttons [0].transform.parent.localPosition.x - 205 * helps.Length + 800; // as the enemies' row sets its own
 		SB.Fill (h);
 		p.containerHelp = h.transform;
 

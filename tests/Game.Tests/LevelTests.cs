@@ -120,13 +120,12 @@ public class LevelTests
 		Assert.Contains (level.enemies, e => e.health < e.maxHealth);
 	}
 
+	// as the player's touch command does it
 	static void Swipe (float y1, float y2)
 	{
-		Host.SetTouches (new[] { new Touch { position = new Vector2 (512, y1), phase = TouchPhase.Began } });
-		Host.Step ();
-		Host.SetTouches (new[] { new Touch { position = new Vector2 (512, y2), phase = TouchPhase.Moved } });
-		Host.Step ();
-		Host.SetTouches (new[] { new Touch { position = new Vector2 (512, y2), phase = TouchPhase.Ended } });
+		Commands.Run ("touch 512 " + y1 + " began", null);
+		Commands.Run ("touch 512 " + y2 + " moved", null);
+		Commands.Run ("touch 512 " + y2 + " ended", null);
 		TestHost.Run (1);
 	}
 
@@ -159,6 +158,8 @@ public class LevelTests
 		// after the second level: 3-1 is not bought in the laboratory, 3-2 is
 		Assert.Equal (BottomItemState.INACTIVE, menu.btUpgrade1.state);
 		Click ("btUpgrade1", 2);
+		Assert.Equal (1, c.upgradeInd);
+		Drag (level, 0, 1, 0, 1); // a tap on the cannon presses no upgrade button beside it
 		Assert.Equal (1, c.upgradeInd);
 		Click ("btUpgrade2", 2);
 		Assert.Equal (3, c.upgradeInd);
@@ -199,6 +200,7 @@ public class LevelTests
 		Assert.True (level.mcEnemySelect.gameObject.activeSelf);
 		Assert.True (level.unitInfoPanel.gameObject.activeSelf);
 		Assert.Equal (Mathf.Ceil (e.health) + "/" + e.maxHealth, level.unitInfoPanel.txt1.text);
+		Assert.InRange (Camera.main.WorldToScreenPoint (level.unitInfoPanel.txtName.transform.position).x, 0, Screen.width);
 	}
 
 	[Fact]

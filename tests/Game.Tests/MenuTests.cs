@@ -191,6 +191,29 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheHelloThenAfterLevel1TheHintsLeadToTheLaboratorysFirstResearch ()
+	{
+		MainMenu mm = Menu (s => {
+			Won (s, 3);
+			s.helpHelloInMenuShows = s.helpUpgInMenuShows = false;
+		});
+		Click ("btPlay", 4);
+		exSpriteFont hello = GameObject.Find ("txtHello").GetComponent<exSpriteFont> ();
+		Assert.Equal (hello.transform.localPosition.y - hello.boundingRect.height - 30, GameObject.Find ("btHelloOk").transform.localPosition.y);
+
+		Click ("btHelloOk", 3);
+		UILocalize hint = mm.map.help.txtText.GetComponent<UILocalize> ();
+		Assert.Equal ("Hint_18", hint.key);
+		Assert.Equal (Localization.Get ("Hint_18"), mm.map.help.txtText.text);
+		Assert.NotEqual ("Hint_18", mm.map.help.txtText.text);
+
+		Click ("btLaboratory", 3);
+		Assert.Equal ("Hint_20", hint.key);
+		Assert.NotEqual ("Hint_20", mm.map.help.txtText.text);
+		NoExceptions ();
+	}
+
+	[Fact]
 	public void TheLaboratoryBuysAnUpgradeWithTowerPointsAndSavesIt ()
 	{
 		MainMenu mm = Map (Rich);
@@ -243,6 +266,7 @@ public class MenuTests
 		Click ("btLaboratory", 2);
 		Click ("btShop");
 		Assert.NotNull (GameObject.Find ("TP3/txtFree"));
+		Assert.Null (GameObject.Find ("TP1/txtFree"));
 		Assert.Null (GameObject.Find ("TP3/txtPrice"));
 
 		Click ("TP3", 1.5f);
@@ -276,6 +300,16 @@ public class MenuTests
 		Assert.True (mm.map.panelEnc.containerCannons.gameObject.activeSelf);
 		Assert.Equal ("cell", Sprite ("m1"));
 		Assert.Equal ("cell_nonact", Sprite ("h1"));
+
+		// the help row slides left as far as its last hints
+		Click ("btHelp", 1.5f);
+		Vector3 p = Camera.main.WorldToScreenPoint (GameObject.Find ("help3").transform.position);
+		for (int i = 0; i <= 12; i++) {
+			Host.SetMouse (p - new Vector3 (100 * i, 0, 0), i < 12);
+			Host.Step ();
+		}
+		Click ("help10");
+		Assert.Equal (Localization.Get ("Hint_14_Title"), Text ("containerHelp/txtTitle"));
 
 		Click ("btEncBack", 1.5f);
 		Assert.Equal (MainMenuState.MAP, mm.state);
