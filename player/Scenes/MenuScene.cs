@@ -1,5 +1,5 @@
 // The "main menu" scene: MainMenu on the camera (with HiResScreenShotsMainMenu, which renders that camera) and the
-// title with its buttons; the map (level towers "level1".., the challenge tower, roads, zeppelin, hints); the
+// title with its buttons; the map (level towers "level1".., challenge towers, roads, zeppelin, hints); the
 // laboratory, the encyclopedia and every panel they open. Blank art, plain numbers: the screen is 1024 x 768 world
 // units around the camera; popups wait above it and slide down.
 using System;
@@ -11,6 +11,9 @@ public static class MenuScene
 {
 	static readonly string[] cannons = { "m1", "m2", "m3-1", "m3-2", "m4-1", "m4-2", "h1", "h2", "h3-1", "h3-2", "h4-1", "h4-2",
 		"s1", "s2", "s3-1", "s3-2", "s4-1", "s4-2", "l1", "l2", "l3-1", "l3-2", "l4-1", "l4-2" };
+	// the levels (from 0) with a challenge tower beside them, challenge1.. in order (scene data, lost); the select tower
+	// after them opens the other challenges
+	static readonly int[] challengeLevels = { 1, 4, 7, 10, 13 };
 	static readonly string[] languages = { "English", "Russian", "Polish", "German" };
 
 	static exAtlas art, flags;
@@ -52,7 +55,7 @@ public static class MenuScene
 		mm.cannonImages = CannonImages ();
 		mm.bgPodval = SB.Sprite ("bgPodval", null, 0, 3000, 5, 1024, 768).transform;
 
-		// the challenge panel before the map: its buttons are named as the challenge tower ("challenge1")
+		// the challenge panel before the map: its buttons are named on from the select tower ("challenge6")
 		PanelChallengeSelect select = ChallengeSelect ();
 		mm.map = Map (top, bottom, btRadio, select);
 		mm.upgrPanel = Laboratory ();
@@ -144,7 +147,7 @@ public static class MenuScene
 		map.yellowCircle = Circle ("yellowCircle", map.transform);
 
 		int levels = Utilites.TOTAL_LEVELS_ALL;
-		map.buttons = new LevelButton[levels + 1];
+		map.buttons = new LevelButton[levels + challengeLevels.Length + 1];
 		Vector3 prev = new Vector3 (-480, -320, 0);
 		for (int i = 0; i < levels; i++) {
 			int row = i / 5, col = row % 2 == 0 ? i % 5 : 4 - i % 5;
@@ -153,7 +156,13 @@ public static class MenuScene
 			map.buttons [i].road = Road ("road" + (i + 1), map.roadsAnimator.transform, prev, pos);
 			prev = pos;
 		}
-		map.btChallengeSelect = map.buttons [levels] = Tower ("challenge1", map.transform, new Vector3 (-470, 0, 0));
+		for (int c = 0; c < challengeLevels.Length; c++) {
+			LevelButton beside = map.buttons [challengeLevels [c]];
+			Vector3 from = beside.transform.localPosition, pos = from + new Vector3 (90, 80, 0);
+			beside.chaButton = map.buttons [levels + c] = Tower ("challenge" + (c + 1), map.transform, pos);
+			beside.chaButton.road = Road ("roadChallenge" + (c + 1), map.roadsAnimator.transform, from, pos);
+		}
+		map.btChallengeSelect = map.buttons [map.buttons.Length - 1] = Tower ("challenge" + (challengeLevels.Length + 1), map.transform, new Vector3 (-470, 0, 0));
 		map.panelChallengeSelect = select;
 		select.map = map;
 
@@ -274,12 +283,13 @@ public static class MenuScene
 		PanelChallengeSelect p = SB.Comp<PanelChallengeSelect> ("panelChallengeSelect", null, 0, 0, -50);
 		p.bgBalck = Btn<MouseInteractive> ("bgBlack", p.transform, 0, 0, 2048, 1536, 1).GetComponent<exSprite> ();
 		p.buttonsContainer = SB.Obj ("challengesContainer", p.transform).transform;
-		p.buttons = new MouseInteractive[Utilites.TOTAL_LEVELS_CHALLENGE];
+		p.buttons = new MouseInteractive[Utilites.TOTAL_LEVELS_CHALLENGE - challengeLevels.Length];
 		for (int i = 0; i < p.buttons.Length; i++) {
-			MouseInteractive b = Btn<MouseInteractive> ("challenge" + (i + 1), p.buttonsContainer, 100 * (i % 3), 60 - 90 * (i / 3), 80, 80);
+			MouseInteractive b = Btn<MouseInteractive> ("challenge" + (challengeLevels.Length + 1 + i), p.buttonsContainer, 100 * (i % 3), 60 - 90 * (i / 3), 80, 80);
 			SB.Add<AlphaController> (b.gameObject);
 			SB.Sprite ("tower", b.transform, 0, 0, -0.1f, 60, 70);
 			SB.Add<ChallengeButton> (b.gameObject).lockIcon = SB.Sprite ("lock", b.transform, 0, 0, -0.2f, 30, 30).gameObject;
+			b.GetComponent<ChallengeButton> ().lockIcon.SetActive (false);
 			p.buttons [i] = b;
 		}
 		p.gameObject.SetActive (false);

@@ -37,6 +37,7 @@ public class PanelVictory : MonoBehaviour
 		if (Level.isChallenge) {
 			if (starsCount > prevStars) s.starsChallenge[i] = starsCount;
 			if (starsCount == 3 && prevStars < 3) s.goldTowersCountChallenge++;
+			s.towerPointsChallenge[i] += points;
 		} else {
 			if (starsCount > prevStars) s.stars[i] = starsCount;
 			if (starsCount == 3 && prevStars < 3) s.goldTowersCountCompaign++;

@@ -288,9 +288,9 @@ public class LevelTests
 	}
 
 	// the cheats file lets C complete the level, as in the game's own builds
-	static Level PlayWithCheats (int index)
+	static Level PlayWithCheats (int index, bool challenge = false)
 	{
-		return Play (index, false, s => File.WriteAllText (Path.Combine (Application.dataPath, "cheats_on.txt"), ""));
+		return Play (index, challenge, s => File.WriteAllText (Path.Combine (Application.dataPath, "cheats_on.txt"), ""));
 	}
 
 	[Fact]
@@ -312,6 +312,19 @@ public class LevelTests
 
 		Click ("btContinue", 4);
 		Assert.Equal ("main menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AChallengeWinKeepsTheTowerPointsItShows ()
+	{
+		Level level = PlayWithCheats (8, true);
+		Host.PressKey (KeyCode.C);
+		TestHost.Run (2.5f);
+
+		Assert.Equal (GameState.LEVEL_COMPLETE, level.state);
+		Saves.load ();
+		Assert.True (Saves.curSaves.towerPointsChallenge [8] > 0);
+		Assert.Equal ("+" + Saves.curSaves.totalTowerPoints (), level.panelVictory.txtPoints.text);
 	}
 
 	[Fact]

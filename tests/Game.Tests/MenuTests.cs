@@ -166,26 +166,34 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheChallengeTowerOpensTheOpenChallengesAndPlaysTheChosenOne ()
+	public void AChallengeTowerOpensItsChallengeAndTheSelectTowerTheOpenOthers ()
 	{
 		MainMenu mm = Map (s => {
-			Won (s, 3);
-			s.starsChallenge [1] = 1;
+			Won (s, 3, 3);
+			s.starsChallenge [0] = 1;
 		});
-		Click ("challenge1", 2);
+		Assert.Equal ("tw_challenge_win", Sprite ("challenge1"));
+		Click ("challenge6", 2);
 		Assert.Equal (MainMenuState.CHALLENGE_SELECT, mm.state);
-		Click ("challenge3");
+		Click ("challengesContainer/challenge8");
 		Assert.Equal (MainMenuState.CHALLENGE_SELECT, mm.state);
-		Assert.True (GameObject.Find ("challenge3").GetComponent<ChallengeButton> ().lockIcon.activeSelf);
-
-		Click ("challenge2");
+		Assert.True (GameObject.Find ("challenge8").GetComponent<ChallengeButton> ().lockIcon.activeSelf);
+		Assert.False (GameObject.Find ("challenge7").GetComponent<ChallengeButton> ().lockIcon.activeSelf);
+		Click ("challenge7");
 		Assert.Equal (MainMenuState.CHALLENGE, mm.state);
-		Assert.Equal ("Challenge level 2", Text ("txtChallengeTitle"));
+		Assert.Equal ("Challenge level 7", Text ("txtChallengeTitle"));
+		Click ("btChallengeClose");
+		Click ("bgBlack");
+		Assert.Equal (MainMenuState.MAP, mm.state);
+
+		Click ("challenge1");
+		Assert.Equal (MainMenuState.CHALLENGE, mm.state);
+		Assert.Equal ("Challenge level 1", Text ("txtChallengeTitle"));
 		Assert.True (mm.map.panelChallenge.iconWon.activeSelf);
 
 		Click ("btChallengePlay", 4);
 		Assert.Equal ("game", Application.loadedLevelName);
-		Assert.Equal (1, Level.levelIndex);
+		Assert.Equal (0, Level.levelIndex);
 		Assert.True (Level.isChallenge);
 		NoExceptions ();
 	}
@@ -394,6 +402,25 @@ public class MenuTests
 		NoExceptions ();
 	}
 
+	[Fact]
+	public void BackFromLevel2WonTheChallengeTowerBesideItGrowsWithItsRoad ()
+	{
+		Utilites.showSelectLevel = true;
+		MainMenu mm = Menu (s => {
+			Won (s, 3, 3);
+			s.aniCompleteLevelShow = true;
+			s.aniCompleteLevelIndex = 1;
+		});
+		Assert.False (mm.map.buttons [1].chaButton.gameObject.activeSelf);
+		TestHost.Run (6);
+		LevelButton cha = mm.map.buttons [1].chaButton;
+		Assert.Equal ("challenge1", cha.name);
+		Assert.True (cha.gameObject.activeSelf);
+		Assert.True (cha.road.transform.Find ("4").gameObject.activeSelf);
+		Assert.Equal (1, cha.aniGrow.GetComponent<exSprite> ().color.a);
+		NoExceptions ();
+	}
+
 	// ---- the rules the map and the laboratory rest on
 
 	[Fact]
@@ -405,6 +432,8 @@ public class MenuTests
 		Assert.Equal ("tw_gold", Sprite ("level3"));
 		Assert.Equal ("tw_red", Sprite ("level4"));
 		Assert.Null (GameObject.Find ("level5"));
+		Assert.NotNull (GameObject.Find ("challenge1"));
+		Assert.Null (GameObject.Find ("challenge2"));
 		Assert.True (mm.map.buttons [4].road.transform.Find ("1").gameObject.activeSelf);
 		Assert.False (mm.map.buttons [5].road.transform.Find ("1").gameObject.activeSelf);
 	}

@@ -15,6 +15,7 @@ public class SavesProfile
 	public List<int> stars = zeros (Utilites.TOTAL_LEVELS_ALL);
 	public List<int> starsChallenge = zeros (Utilites.TOTAL_LEVELS_CHALLENGE);
 	public List<int> towerPoints = zeros (Utilites.TOTAL_LEVELS_ALL);
+	public List<int> towerPointsChallenge = zeros (Utilites.TOTAL_LEVELS_CHALLENGE);
 	public List<int> towerPointsRanks = zeros (Utilites.TOTAL_RANKS);
 	public List<int> towerPointsAch = new List<int> ();
 	public int towerPointsSpend;
@@ -90,7 +91,7 @@ public class SavesProfile
 
 	public int totalTowerPoints ()
 	{
-		return sum (towerPoints) + sum (towerPointsRanks) + totalTowerPointsAch ();
+		return sum (towerPoints) + sum (towerPointsChallenge) + sum (towerPointsRanks) + totalTowerPointsAch ();
 	}
 
 	public int totalTowerPointsAch ()
