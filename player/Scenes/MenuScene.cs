@@ -14,7 +14,7 @@ public static class MenuScene
 	// the levels (from 0) with a challenge tower beside them, challenge1.. in order (scene data, lost); the select tower
 	// after them opens the other challenges
 	static readonly int[] challengeLevels = { 1, 4, 7, 10, 13 };
-	static readonly string[] languages = { "English", "Russian", "Polish", "German" };
+	static readonly string[] languages = { "English", "Russian", "Polish", "Chinese" };
 
 	static exAtlas art, flags;
 	static Transform prefabs;
@@ -89,7 +89,7 @@ public static class MenuScene
 		p.panelAbout = SB.Sprite ("panelAbout", p.transform, 1100, 0, -5, 500, 400).gameObject.AddComponent<PanelAbout> ();
 		SB.Box (p.panelAbout.gameObject, 500, 400);
 		SB.Add<MouseInteractive> (p.panelAbout.gameObject);
-		Text ("txtAbout", p.panelAbout.transform, 0, 0, "Steampunk Tower");
+		Key (Text ("txtAbout", p.panelAbout.transform, 0, 0, "Steampunk Tower"), "Steampunk Tower");
 		return p;
 	}
 
@@ -125,7 +125,7 @@ public static class MenuScene
 		SB.Add<AlphaController> (p.gameObject);
 		string[] lines = { "Steampunk Tower", "Game design", "Programming", "Art", "Music and sound", "Thanks for playing" };
 		for (int i = 0; i < lines.Length; i++)
-			Text ("txtCredits" + (i + 1), p.transform, 0, -80 * i, lines [i]);
+			Key (Text ("txtCredits" + (i + 1), p.transform, 0, -80 * i, lines [i]), lines [i]);
 		p.btBackBg = SB.Obj ("creditsBackBg", bottom, -712, 0).transform;
 		p.btBack = TextBtn ("btCreditsBack", p.btBackBg, 100, 50, "Back");
 		p.btOptions = mm.btOptions;
@@ -304,7 +304,7 @@ public static class MenuScene
 		p.txtRank = Text ("txtRank", p.transform, 170, 0, null);
 		PanelMaxStoreys s = SB.Comp<PanelMaxStoreys> ("panelMaxStoreys", p.transform, 0, -55);
 		s.bg = SB.Sprite ("bgMaxStoreys", s.transform, 0, 0, 0.1f, 200, 40);
-		s.txtMaxStoreys = Text ("txtMaxStoreys", s.transform, 0, 0, "Max storeys:");
+		s.txtMaxStoreys = Key (Text ("txtMaxStoreys", s.transform, 0, 0, "Max storeys:"), "Max storeys:");
 		s.txtMaxStoreysNumber = Text ("txtMaxStoreysNumber", s.transform, 150, 0, "3");
 		p.panelMaxStoreys = s;
 		p.panelStatistic = Statistic ();
@@ -318,7 +318,7 @@ public static class MenuScene
 		p.spImg = SB.Frames (SB.Sprite ("spImg", p.transform, 0, 60, -1, 120, 120).gameObject, Utilites.TOTAL_RANKS);
 		p.congrText = Key (Text ("congrText", p.transform, 0, 150, null), "New rank: XXX");
 		p.textAddTP = Text ("textAddTP", p.transform, 0, -40, null);
-		p.textAddStorey = Text ("textAddStorey", p.transform, 0, -80, "+1 storey");
+		p.textAddStorey = Key (Text ("textAddStorey", p.transform, 0, -80, "+1 storey"), "+1 storey");
 		p.btFacebook = Btn<exButtonScale> ("btRanksFacebook", p.transform, -100, -150, 120, 50);
 		p.btOk = TextBtn ("btRanksOk", p.transform, 100, -150, "OK");
 		return p;
@@ -334,7 +334,7 @@ public static class MenuScene
 		string[] names = { "txtTotalPoints", "txtEnemiesKilled", "txtTotalDamage", "txtAchievements", "txtGoldTowers", "txtBasicLevels", "txtChallengeLevels" };
 		foreach (string n in names)
 			typeof(PanelStatistic).GetField (n).SetValue (p, Text (n, p.transform, 100, 160 - 40 * Array.IndexOf (names, n), null));
-		p.textRank = Text ("textRank", p.transform, -250, -90, "Rank:");
+		p.textRank = Key (Text ("textRank", p.transform, -250, -90, "Rank:"), "Rank:");
 		p.txtRank = Text ("txtStatisticRank", p.transform, -150, -90, null);
 		p.txtNextRank = Key (Text ("txtNextRank", p.transform, -200, -130, null), "Next rank:");
 		p.iconTP = SB.Sprite ("iconTP", p.transform, 200, 160, -1, 30, 30);
@@ -383,7 +383,7 @@ public static class MenuScene
 		SB.Add<AlphaController> (p.panel.gameObject);
 		p.txtName = Text (name + " text", p.panel.transform, 0, 60, null);
 		p.btOk = Btn<MouseInteractive> (name + " ok", p.panel.transform, 0, -100, 160, 50);
-		Text ("txt " + name + " ok", p.btOk.transform, 0, 0, "OK");
+		Key (Text ("txt " + name + " ok", p.btOk.transform, 0, 0, "OK"), "OK");
 		return p;
 	}
 
@@ -601,7 +601,7 @@ public static class MenuScene
 		HintsCloud h = SB.Comp<HintsCloud> (name, parent, x, y, -10);
 		GameObject c = SB.Sprite (cloud, h.transform, 0, 0, 0, 160, 60).gameObject;
 		SB.Add<AlphaController> (c);
-		Text ("txt " + cloud, c.transform, 0, 0, cloud);
+		Key (Text ("txt " + cloud, c.transform, 0, 0, cloud), cloud);
 		h.clouds = new[] { c };
 		return h;
 	}
@@ -642,7 +642,7 @@ public static class MenuScene
 	static exButtonText TextBtn (string name, Transform parent, float x, float y, string text)
 	{
 		exButtonText b = Btn<exButtonText> (name, parent, x, y, 160, 50);
-		Text ("txt " + name, b.transform, 0, 0, text);
+		Key (Text ("txt " + name, b.transform, 0, 0, text), text);
 		return b;
 	}
 

@@ -117,7 +117,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ChoosingALanguageChangesTheTitleAndTheFlagAndIsSaved ()
+	public void ChoosingALanguageChangesTheTextsTheTitleAndTheFlagAndIsSaved ()
 	{
 		MainMenu mm = Menu ();
 		Click ("btLanguage");
@@ -126,9 +126,15 @@ public class MenuTests
 		Click ("Russian");
 		Assert.Equal (MainMenuState.MENU, mm.state);
 		Assert.Equal ("Russian", Localization.language);
+		Assert.Equal ("Играть", Text ("txt btPlay"));
 		Assert.Equal ("Steampunk_title_russian", Sprite ("spTitle"));
 		Assert.Equal ("flag Russian", Sprite ("btLanguage"));
 		Assert.Equal ("Russian", Saved ().language);
+
+		Click ("btLanguage");
+		Click ("Chinese");
+		Assert.Equal ("开始游戏", Text ("txt btPlay"));
+		Assert.Equal ("Steampunk_title_english", Sprite ("spTitle"));
 		NoExceptions ();
 	}
 
