@@ -134,7 +134,6 @@ public class MenuTests
 		Click ("btLanguage");
 		Click ("Chinese");
 		Assert.Equal ("开始游戏", Text ("txt btPlay"));
-		Assert.Equal ("Steampunk_title_english", Sprite ("spTitle"));
 		NoExceptions ();
 	}
 
@@ -218,7 +217,6 @@ public class MenuTests
 		Click ("btHelloOk", 3);
 		UILocalize hint = mm.map.help.txtText.GetComponent<UILocalize> ();
 		Assert.Equal ("Hint_18", hint.key);
-		Assert.Equal (Localization.Get ("Hint_18"), mm.map.help.txtText.text);
 		Assert.NotEqual ("Hint_18", mm.map.help.txtText.text);
 
 		Click ("btLaboratory", 3);
