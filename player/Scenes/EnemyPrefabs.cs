@@ -60,10 +60,8 @@ public static class EnemyPrefabs
 		return e;
 	}
 
-
 	static MovieClip Clip (string name, Transform parent, float x, float y, int count, float size)
 	{
 		return Make.Frames (Make.Sprite (name, parent, x, y, 0, size, size).gameObject, count);
 	}
-
 }

@@ -449,12 +449,10 @@ public static class GameScene
 
 	// ---- blank art
 
-
 	static MovieClip Clip (string name, Transform parent, int frames, float x, float y, float z, float w, float h)
 	{
 		return SB.Frames (SB.Sprite (name, parent, x, y, z, w, h).gameObject, frames);
 	}
-
 
 	static exSpriteFont Text (string name, Transform parent, float x, float y, bool localize = false, bool autoSize = false)
 	{

@@ -288,8 +288,9 @@ public static class MenuScene
 			MouseInteractive b = Btn<MouseInteractive> ("challenge" + (challengeLevels.Length + 1 + i), p.buttonsContainer, 100 * (i % 3), 60 - 90 * (i / 3), 80, 80);
 			SB.Add<AlphaController> (b.gameObject);
 			SB.Sprite ("tower", b.transform, 0, 0, -0.1f, 60, 70);
-			SB.Add<ChallengeButton> (b.gameObject).lockIcon = SB.Sprite ("lock", b.transform, 0, 0, -0.2f, 30, 30).gameObject;
-			b.GetComponent<ChallengeButton> ().lockIcon.SetActive (false);
+			GameObject lockIcon = SB.Sprite ("lock", b.transform, 0, 0, -0.2f, 30, 30).gameObject;
+			lockIcon.SetActive (false);
+			SB.Add<ChallengeButton> (b.gameObject).lockIcon = lockIcon;
 			p.buttons [i] = b;
 		}
 		p.gameObject.SetActive (false);
@@ -618,7 +619,6 @@ public static class MenuScene
 		return t != null ? t.GetComponent<T> () : SB.Comp<T> (name, prefabs);
 	}
 
-
 	static exSpriteFont Text (string name, Transform parent, float x, float y, string text)
 	{
 		exSpriteFont t = SB.Comp<exSpriteFont> (name, parent, x, y, -1);
@@ -646,14 +646,12 @@ public static class MenuScene
 		return b;
 	}
 
-
 	static void Anim (GameObject go, params string[] clips)
 	{
 		Animation a = SB.Add<Animation> (go);
 		foreach (string c in clips)
 			a.AddClip (c, 0.5f);
 	}
-
 
 	// every new object gets a renderer, every sprite the art atlas, every text a UILocalize and an auto size
 	static void Dress (HashSet<GameObject> before)
