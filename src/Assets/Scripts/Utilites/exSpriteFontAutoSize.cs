@@ -58,12 +58,15 @@ public class exSpriteFontAutoSize : MonoBehaviour
 		}
 	}
 
+	// Chinese has no spaces: it breaks between any two characters
 	private string wrap (string text)
 	{
 		string result = string.Empty;
 		string line = string.Empty;
-		foreach (string word in text.Split (' ')) {
-			string next = line.Length == 0 ? word : line + " " + word;
+		string gap = Languages.Instance.isChineseLang () ? "" : " ";
+		string[] words = gap.Length == 0 ? Array.ConvertAll (text.ToCharArray (), c => c.ToString ()) : text.Split (' ');
+		foreach (string word in words) {
+			string next = line.Length == 0 ? word : line + gap + word;
 			font.text = next;
 			if (line.Length > 0 && font.boundingRect.width > maxWidth) {
 				result += line + "\n";
