@@ -68,7 +68,7 @@ public static class Commands
 		return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 	}
 
-	// what a person would see: the shown panels, the active texts and the fill of the bars (healthBar), one line each
+	// what a person would see: the shown panels, the active texts that aren't faded out and the fill of the bars (healthBar), one line each
 	public static void screen (TextWriter output)
 	{
 		output.WriteLine ("--- screen: " + Application.loadedLevelName);
@@ -76,7 +76,7 @@ public static class Commands
 			if (go.GetComponents<MonoBehaviour> ().Any (c => c.GetType ().Name.StartsWith ("Panel") || c.GetType ().Name.EndsWith ("Menu")))
 				output.WriteLine ("panel " + go.name);
 			exSpriteFont f = go.GetComponent<exSpriteFont> ();
-			if (f != null && f.enabled && !string.IsNullOrEmpty (f.text))
+			if (f != null && f.enabled && (f.topColor.a > 0 || f.botColor.a > 0) && !string.IsNullOrEmpty (f.text))
 				output.WriteLine ("text " + go.name + ": " + f.text.Replace ("\n", " "));
 			exSprite bar = go.GetComponent<exSprite> ();
 			if (bar != null && go.name.EndsWith ("Bar"))

@@ -1,6 +1,7 @@
 // The main menu and the map, through the "main menu" scene as the player builds it, reached from the splash.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -215,6 +216,9 @@ public class MenuTests
 		Assert.Equal (hello.transform.localPosition.y - hello.boundingRect.height - 30, GameObject.Find ("btHelloOk").transform.localPosition.y);
 
 		Click ("btHelloOk", 3);
+		StringWriter screen = new StringWriter ();
+		Commands.screen (screen);
+		Assert.DoesNotContain ("txtHello", screen.ToString ());
 		UILocalize hint = mm.map.help.txtText.GetComponent<UILocalize> ();
 		Assert.Equal ("Hint_18", hint.key);
 		Assert.NotEqual ("Hint_18", mm.map.help.txtText.text);
