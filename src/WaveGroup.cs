@@ -29,7 +29,7 @@ public class WaveGroup
     public void initialize(XMLNode xml)
     {
         if (xml.GetValue("@pause") != null)
-            pause = (int)(float.Parse(xml.GetValue("@pause"))) * 1000;
+            pause = (int)(float.Parse(xml.GetValue("@pause")) * 1000);
 
         XMLNodeList wavesList = xml.GetNodeList("wave");
         for (int i = 0; i < wavesList.Count; i++)

@@ -11,6 +11,7 @@ public class BulletElectroGun2 : Bullet {
     public float counter = 1;
     public float radius = 100;
     public int chainInd = 1;
+    public float firstDamage;
     public List<Enemy> shockedEnemies = new List<Enemy>();
     bool isRicoshet;
     float dmgChain1 = 0.5f;
@@ -42,7 +43,8 @@ public class BulletElectroGun2 : Bullet {
                 b.shockedEnemies = this.shockedEnemies;
 
                 Vector3 pos = target.target.transform.position;
-                float dmg = this.damage;
+                b.firstDamage = chainInd == 1 ? this.damage : firstDamage;
+                float dmg = b.firstDamage;
                 if(b.chainInd == 2) dmg *= dmgChain1;
                 else if(b.chainInd == 3) dmg *= dmgChain2;
                 else if(b.chainInd == 4) dmg *= dmgChain3;

@@ -9,6 +9,7 @@ public class BulletElectrowave : Bullet {
     Vector2 velocityScale;
     exSprite sp;
     Transform transform;
+    List<Enemy> hitEnemies = new List<Enemy>();
 
     public override void initialize(Level level, Enemy target, Cannon cannon, Vector3 pos, float damage, bool isCritical) {
         this.level = level;
@@ -51,7 +52,8 @@ public class BulletElectrowave : Bullet {
                 b.shockUp(true);
 
                 float dmg = Upgrades.getUpgr("TOWER", "waveDamage"); 
-                if (dmg > 0) {
+                if (dmg > 0 && hitEnemies.IndexOf(b) < 0) {
+                    hitEnemies.Add(b);
                     b.hit(dmg, this, false, false, false);
                 }
             }

@@ -249,8 +249,8 @@ public class Cannon : MonoBehaviour
 
 		bulletsCounter = bullets;
         
-        animTime = twr.totalFrames / 25 * 1000;
-        timeToShoot = shootFrame / 25 * 1000;
+        animTime = twr.totalFrames / 25f * 1000;
+        timeToShoot = shootFrame / 25f * 1000;
         timeAfterShoot = animTime - timeToShoot;
 
         changeCol();

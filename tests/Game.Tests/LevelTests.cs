@@ -164,6 +164,11 @@ public class LevelTests
 		Click ("btUpgrade2", 2);
 		Assert.Equal (3, c.upgradeInd);
 		Assert.Equal ("MG 3-2(Clone)", c.mcCannon.name);
+
+		Assert.False (level.tower.btArrowUp.gameObject.activeSelf);
+		Click ("btSell", 2);
+		Assert.Empty (level.tower.cannons);
+		Assert.True (level.tower.btArrowUp.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -392,6 +397,27 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void AnElectroChainHitsEachLinkWithItsShareOfTheFirstDamage ()
+	{
+		Level level = Play (4);
+		Cannon c = (Object.Instantiate (level.tower.instCannon) as GameObject).AddComponent<CannonElectroGun> ();
+		level.tower.addCannon (0, 1, c);
+		Enemy[] chain = new Enemy[4];
+		for (int i = 0; i < chain.Length; i++) {
+			chain [i] = Spawn (level, "unit2", "left");
+			chain [i].x = -300 + i * 10;
+			chain [i].health = chain [i].maxHealth = 1000;
+			chain [i].modifers ["lightAdd"] = chain [i].modifers ["lightIgnore"] = 0f;
+		}
+		BulletElectroGun2 b = new BulletElectroGun2 ();
+		b.initialize (level, chain [0], c, chain [0].target.position, 100, false);
+		b.counter = 4;
+		TestHost.Run (1);
+
+		Assert.Equal (new float[] { 900, 950, 975, 990 }, chain.Select (e => e.health).OrderBy (h => h));
+	}
+
+	[Fact]
 	public void FireBurnsForFiveSecondsAndShockSlowsTheWalk ()
 	{
 		Level level = Play (4);
@@ -469,7 +495,16 @@ public class LevelTests
 		Cannon c = BuyMachineGun (level);
 		Drag (level, 0, 1, 2, 0);
 		Assert.Equal (2, level.tower.floorsCount);
-		BuyMachineGun (level);
+		Cannon d = BuyMachineGun (level);
 		Assert.Equal (3, level.tower.floorsCount);
+		TestHost.Run (1);
+		Drag (level, 0, 1, 3, 1); // up to the new top floor
+		Assert.Equal (3, d.row);
+
+		// set back to two floors: the third is hidden and its damage undone
+		level.tower.floors [2].FindChild ("mid").GetComponent<MovieClip> ().gotoAndStop (3);
+		level.tower.setFloorsCount (2);
+		Assert.False (level.tower.floors [2].gameObject.activeSelf);
+		Assert.Equal (1, level.tower.floors [2].FindChild ("mid").GetComponent<MovieClip> ().currentFrame);
 	}
 }

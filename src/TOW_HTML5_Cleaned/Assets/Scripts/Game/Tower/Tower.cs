@@ -364,6 +364,11 @@ public class Tower : MonoBehaviour
 				floor.FindChild("polka left").gameObject.SetActive(true);
 				floor.FindChild("polka right").gameObject.SetActive(true);
 			}
+			else
+			{
+				floors[a].gameObject.SetActive(false);
+				floors[a].FindChild("mid").GetComponent<MovieClip>().gotoAndStop(1);
+			}
 		}
 	}
 	
@@ -383,6 +388,7 @@ public class Tower : MonoBehaviour
 		{
 			state=1;
 			floorsCount++;
+			setUpCells();
 			
 			tube1.animCount+=2;
 			tube2.animCount+=2;
@@ -518,7 +524,7 @@ public class Tower : MonoBehaviour
 		}
 		if(cannons.Count<level.levelManager.maxCannonsCount)
 		{
-			btArrowUp.transform.renderer.enabled=true;
+			btArrowUp.gameObject.SetActive(true);
 		}
 		
 	}
@@ -1032,11 +1038,11 @@ public class Tower : MonoBehaviour
 			Achivements.clockActive=true;
 		}
 		prevDate=time;
-		float m=((float)time.Minute) /59;
+		float m=((float)time.Minute) /60;
 		float mInAngle =m*360;
 		float h =(((float)time.Hour+m) % 12) / 12;
 		float hInAngle = h*360;
-		float s =(float)time.Second / 59;
+		float s =(float)time.Second / 60;
 		float sInAngle = s*360;
 		
 		arrow_minute.localRotation=Quaternion.identity;
