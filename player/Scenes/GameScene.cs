@@ -477,11 +477,11 @@ public static class GameScene
 
 	static void Anim (GameObject go, string clip, float length, string onEnd = null, Vector3? endPos = null)
 	{
-		Animation a = go.GetComponent<Animation> () ?? SB.Add<Animation> (go);
+		Animation a = go.GetComponent<Animation> () != null ? go.GetComponent<Animation> () : SB.Add<Animation> (go);
 		a.AddClip (clip, length);
 		if (onEnd == null)
 			return;
-		ClipEvents e = go.GetComponent<ClipEvents> () ?? SB.Add<ClipEvents> (go);
+		ClipEvents e = go.GetComponent<ClipEvents> () != null ? go.GetComponent<ClipEvents> () : SB.Add<ClipEvents> (go);
 		e.clips.Add (clip);
 		e.functions.Add (onEnd);
 		e.endPositions.Add (endPos ?? new Vector3 (float.NaN, 0, 0));

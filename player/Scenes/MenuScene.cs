@@ -636,7 +636,7 @@ public static class MenuScene
 	{
 		GameObject go = SB.Sprite (name, parent, x, y, z, w, h).gameObject;
 		SB.Box (go, w, h);
-		return go.GetComponent<T> () ?? SB.Add<T> (go);
+		return go.GetComponent<T> () != null ? go.GetComponent<T> () : SB.Add<T> (go);
 	}
 
 	static exButtonText TextBtn (string name, Transform parent, float x, float y, string text)

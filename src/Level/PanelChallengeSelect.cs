@@ -90,7 +90,7 @@ public class PanelChallengeSelect : MonoBehaviour
 
 	public void hide(object sender, System.EventArgs e)
     {
-        bgBalck.color = new Color(0, 0, 0, 0);
+        bgBalck.color = new Color(0, 0, 0, 200 / 255f);
         HOTween.To(bgBalck, 0.5f, new TweenParms().Prop("color", new Color(0, 0, 0, 0)).OnComplete(onHideComplete));
         for(int i = 0; i < buttons.Length; i++)
         {

@@ -42,4 +42,11 @@ public class BaseTests
 		Saves.load ();
 		Assert.Equal ("2", Saves.curSaves.saveVersion);
 	}
+
+	[Fact]
+	public void AColorGoesToHexAndBack ()
+	{
+		Assert.Equal ("80FF00", Utilites.RGBToHex (new Color (0.5f, 1, 0)));
+		Assert.Equal (128 / 255f, Utilites.HexToRGB ("80FF00").r);
+	}
 }

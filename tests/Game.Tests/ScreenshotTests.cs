@@ -57,6 +57,7 @@ public class ScreenshotTests : IDisposable
 		PressK ();
 		Assert.Equal ((1600, 900), Size ("c:/Screenshots/SteampunkTower_PC_1600x900_1.jpg"));
 		Assert.Equal ((1600, 900), Size ("c:/Screenshots/SteampunkTower_PC_1600x900_No_GUI_1.jpg"));
+		Assert.NotNull (GameObject.Find ("btSlow")); // the speed buttons hidden for the shots are back
 		Assert.Equal (0, Host.ExceptionCount);
 	}
 }

@@ -100,6 +100,9 @@ public class MapRoad : MonoBehaviour
 		for (int j = 0; j < parts.Count; j++)
 			parts[j].color = new Color(1f,1f,1f, 0f);
 
+		if (parts.Count == 0)
+			return;
+
 		this.isAnimation = true;
 		this.isAnimateFade = true;
 		this.currentPart = parts[0];

@@ -102,9 +102,9 @@ public class UpgrButton : MonoBehaviour {
 
     public void updateState(GlobalUpgradeMenu gum) 
 	{
-		newIcon.gameObject.SetActive(Saves.curSaves.newUpgradesClicked.IndexOf(gum.pref+nDigits)==-1);
-		
 		initialize();
+		
+		newIcon.gameObject.SetActive(Saves.curSaves.newUpgradesClicked.IndexOf(gum.pref+nDigits)==-1);
 		
 		bool isBig = (nDigits == "1");
 		bool isBigPlus = (gum.pref=="b");

@@ -183,6 +183,7 @@ public static class Utilites {
             alpha += da;
             yield return new WaitForSeconds(0.05f);
         }
+        sp.color = new Color(sp.color.r, sp.color.g, sp.color.b, 1f);
         
         if (onComplete != null)
             onComplete();
@@ -408,9 +409,9 @@ public static class Utilites {
     }
 
     public static string RGBToHex(Color color) {
-        float r = color.r * 255;
-        float g = color.g * 255;
-        float b = color.b * 255;
+        float r = Mathf.Round(color.r * 255);
+        float g = Mathf.Round(color.g * 255);
+        float b = Mathf.Round(color.b * 255);
         char c1 = GetHex(Mathf.FloorToInt(r / 16));
         char c2 = GetHex(Mathf.RoundToInt(r % 16));
         char c3 = GetHex(Mathf.FloorToInt(g / 16));

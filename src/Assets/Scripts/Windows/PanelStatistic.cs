@@ -68,7 +68,7 @@ public class PanelStatistic : MonoBehaviour {
 			txtNextRank.gameObject.SetActive(false);
 		
 		}else{
-
+			txtNextRank.gameObject.SetActive(true);
 			txtNextRank.GetComponent<UILocalize>().textRight = " "+Saves.curSaves.totalTowerPoints() + "/" + mainMenu.map.panelRanks.nextRankTP;
 			txtNextRank.GetComponent<UILocalize>().OnLocalize();
 		}
@@ -97,6 +97,7 @@ public class PanelStatistic : MonoBehaviour {
 
 	public void hide(object sender, System.EventArgs e){
 		SoundManager.playWindow();
+		HOTween.Kill(transform);
 
 		mainMenu.backBgForPanels.hideShadow(0f);
 		

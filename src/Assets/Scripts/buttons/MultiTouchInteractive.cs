@@ -18,9 +18,9 @@ public class MultiTouchInteractive : MouseInteractive
 			if (t.phase == TouchPhase.Began && finger == -1 && over) {
 				finger = t.fingerId;
 				OnMouseDown ();
-			} else if (t.fingerId == finger && t.phase == TouchPhase.Ended) {
+			} else if (t.fingerId == finger && (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)) {
 				finger = -1;
-				if (over) {
+				if (over && t.phase == TouchPhase.Ended) {
 					OnMouseUp ();
 					OnMouseUpAsButton ();
 				} else {

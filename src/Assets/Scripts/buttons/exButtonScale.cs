@@ -10,13 +10,17 @@ public class exButtonScale : MonoBehaviour
 	private Vector3 normalScale = Vector3.one;
 	private bool pressed;
 
+	void Start ()
+	{
+		normalScale = transform.localScale;
+	}
+
 	void OnMouseDown ()
 	{
 		if (!enabled) {
 			return;
 		}
 		pressed = true;
-		normalScale = transform.localScale;
 		HOTween.To (transform, 0.1f, "localScale", normalScale * 1.1f);
 	}
 

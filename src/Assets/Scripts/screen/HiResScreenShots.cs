@@ -27,14 +27,18 @@ public class HiResScreenShots : MonoBehaviour
 		if (takeHiResShot) {
 
 			Level level = GetComponent<Level> ();
-			if (GameObject.Find ("txtSpeedGame") != null)
-				GameObject.Find ("txtSpeedGame").SetActive (false);
-			if (GameObject.Find ("btSlow") != null)
-				GameObject.Find ("btSlow").SetActive (false);
-			if (GameObject.Find ("btFast") != null)
-				GameObject.Find ("btFast").SetActive (false);
-			if (GameObject.Find ("txtFPS") != null)
-				GameObject.Find ("txtFPS").SetActive (false);
+			GameObject txtSpeedGame = GameObject.Find ("txtSpeedGame");
+			GameObject btSlow = GameObject.Find ("btSlow");
+			GameObject btFast = GameObject.Find ("btFast");
+			GameObject txtFPS = GameObject.Find ("txtFPS");
+			if (txtSpeedGame != null)
+				txtSpeedGame.SetActive (false);
+			if (btSlow != null)
+				btSlow.SetActive (false);
+			if (btFast != null)
+				btFast.SetActive (false);
+			if (txtFPS != null)
+				txtFPS.SetActive (false);
 
 			string prefix = "c:/Screenshots/";
 			if (Utilites.isOSX ())
@@ -77,14 +81,14 @@ public class HiResScreenShots : MonoBehaviour
 
 			takeHiResShot = false;
 
-			if (GameObject.Find ("txtSpeedGame") != null)
-				GameObject.Find ("txtSpeedGame").SetActive (true);
-			if (GameObject.Find ("btSlow") != null)
-				GameObject.Find ("btSlow").SetActive (true);
-			if (GameObject.Find ("btFast") != null)
-				GameObject.Find ("btFast").SetActive (true);
-			if (GameObject.Find ("txtFPS") != null)
-				GameObject.Find ("txtFPS").SetActive (true);
+			if (txtSpeedGame != null)
+				txtSpeedGame.SetActive (true);
+			if (btSlow != null)
+				btSlow.SetActive (true);
+			if (btFast != null)
+				btFast.SetActive (true);
+			if (txtFPS != null)
+				txtFPS.SetActive (true);
 		}
 	}
 
@@ -149,6 +153,7 @@ public class HiResScreenShots : MonoBehaviour
 		RenderTexture.active = null; // added to avoid errors
 		UnityEngine.Object.Destroy (rt);
 		byte[] bytes = screenShot.EncodeToJPG ();
+		UnityEngine.Object.Destroy (screenShot);
 		File.WriteAllBytes (fileName, bytes);
 	}
 }

@@ -25,8 +25,9 @@ public class HiResScreenShotsMainMenu : MonoBehaviour
 	{
 		takeHiResShot |= Input.GetKeyDown ("k");
 		if (takeHiResShot) {
-			if (GameObject.Find ("GUI Text FPS") != null)
-				GameObject.Find ("GUI Text FPS").SetActive (false);
+			GameObject fps = GameObject.Find ("GUI Text FPS");
+			if (fps != null)
+				fps.SetActive (false);
 
 			if (!Directory.Exists ("c:/Screenshots/"))
 				Directory.CreateDirectory ("c:/Screenshots/");
@@ -57,8 +58,8 @@ public class HiResScreenShotsMainMenu : MonoBehaviour
 
 			takeHiResShot = false;
 
-			if (GameObject.Find ("GUI Text FPS") != null)
-				GameObject.Find ("GUI Text FPS").SetActive (true);
+			if (fps != null)
+				fps.SetActive (true);
 		}
 	}
 
@@ -82,6 +83,7 @@ public class HiResScreenShotsMainMenu : MonoBehaviour
 		RenderTexture.active = null; // added to avoid errors
 		UnityEngine.Object.Destroy (rt);
 		byte[] bytes = screenShot.EncodeToPNG ();
+		UnityEngine.Object.Destroy (screenShot);
 		File.WriteAllBytes (fileName, bytes);
 	}
 }

@@ -34,6 +34,8 @@ public class LoadingPanel : MonoBehaviour
 	
 	void Start ()
 	{
+		if (instance == this)
+			return;
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 		gameObject.SetActive(false);

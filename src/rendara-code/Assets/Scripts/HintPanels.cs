@@ -611,7 +611,7 @@ public class HintPanels : MonoBehaviour {
 					upgrCannon = cannon;
 					showHint(10);
 					hintCloud.hide();
-					currentSubHint = 2;
+					currentSubHint = cannon.isPodval ? 1 : 2;
 					HintPanels.buyMenuShow = false;
 
 					if (!cannon.isPodval) level.bottomMenu.hideAll();
@@ -761,6 +761,7 @@ public class HintPanels : MonoBehaviour {
 		arrowState = 1;
 		if (handInside != null) handInside.gameObject.SetActive(false);
 
+		HOTween.Kill(arrowInside);
 		HOTween.To(arrowInside, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1)).Delay(delay).OnComplete(onShow).OnStart(onStartShow));
 
 		startX = arrX;

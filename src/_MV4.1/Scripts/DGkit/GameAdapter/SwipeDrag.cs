@@ -76,7 +76,7 @@ public class SwipeDrag : MonoBehaviour
 				if (touch.position.y < touchInfoVert.touchPosition.y - swipeLength && checkTouchInfo (touchInfoVert))
 					SwipeComplete ("down", touch, touchInfoVert);
 	
-				if (touch.phase == TouchPhase.Ended) {
+				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 					touchInfoVert.swipeComplete = false;
 					touchInfoHoriz.swipeComplete = false;
 				}

@@ -10,7 +10,7 @@ public class HintsCloud : MonoBehaviour {
 		foreach(GameObject cldObj in clouds) {
 			cldObj.SetActive(cldObj.name == nm);
 			if(cldObj.name == nm) {
-				if(prevPos.x - pos.x > 1 || prevPos.y - pos.y > 1) {
+				if(Mathf.Abs(prevPos.x - pos.x) > 1 || Mathf.Abs(prevPos.y - pos.y) > 1) {
 					cldObj.GetComponent<AlphaController>().show(0.3f, null, true);
 				}
 			}
