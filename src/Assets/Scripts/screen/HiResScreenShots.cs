@@ -27,18 +27,10 @@ public class HiResScreenShots : MonoBehaviour
 		if (takeHiResShot) {
 
 			Level level = GetComponent<Level> ();
-			GameObject txtSpeedGame = GameObject.Find ("txtSpeedGame");
-			GameObject btSlow = GameObject.Find ("btSlow");
-			GameObject btFast = GameObject.Find ("btFast");
-			GameObject txtFPS = GameObject.Find ("txtFPS");
-			if (txtSpeedGame != null)
-				txtSpeedGame.SetActive (false);
-			if (btSlow != null)
-				btSlow.SetActive (false);
-			if (btFast != null)
-				btFast.SetActive (false);
-			if (txtFPS != null)
-				txtFPS.SetActive (false);
+			GameObject[] speedAndFps = { GameObject.Find ("txtSpeedGame"), GameObject.Find ("btSlow"), GameObject.Find ("btFast"), GameObject.Find ("txtFPS") };
+			foreach (GameObject go in speedAndFps)
+				if (go != null)
+					go.SetActive (false);
 
 			string prefix = "c:/Screenshots/";
 			if (Utilites.isOSX ())
@@ -81,14 +73,9 @@ public class HiResScreenShots : MonoBehaviour
 
 			takeHiResShot = false;
 
-			if (txtSpeedGame != null)
-				txtSpeedGame.SetActive (true);
-			if (btSlow != null)
-				btSlow.SetActive (true);
-			if (btFast != null)
-				btFast.SetActive (true);
-			if (txtFPS != null)
-				txtFPS.SetActive (true);
+			foreach (GameObject go in speedAndFps)
+				if (go != null)
+					go.SetActive (true);
 		}
 	}
 
