@@ -402,6 +402,7 @@ public class LevelTests
 		Level level = Play (4);
 		Cannon c = (Object.Instantiate (level.tower.instCannon) as GameObject).AddComponent<CannonElectroGun> ();
 		level.tower.addCannon (0, 1, c);
+		c.modifers ["shock"] = 0f;
 		Enemy[] chain = new Enemy[4];
 		for (int i = 0; i < chain.Length; i++) {
 			chain [i] = Spawn (level, "unit2", "left");
