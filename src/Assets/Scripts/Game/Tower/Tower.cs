@@ -315,7 +315,7 @@ public class Tower : MonoBehaviour
             eyeSegments[a].gotoAndStop(1);
         }
 		eyeAddCounter=0;
-		eyeState=0;
+		eyeState=EyeState.NOT_ACTIVE;
 		
 		setFloorsCount(2);
 		
@@ -566,13 +566,13 @@ public class Tower : MonoBehaviour
 			podvalLight.SetActive(false);
 		}
 		
-		if(!healthGlow.activeSelf && level.health/350<0.25f)
+		if(!healthGlow.activeSelf && level.health/Level.maxHealth<0.25f)
 		{
 			healthGlow.SetActive(true);
 			healthGlow.animation.Play();
 		}
 		
-		if(!cornerLeftGlow.activeSelf && level.health/350<0.1f)
+		if(!cornerLeftGlow.activeSelf && level.health/Level.maxHealth<0.1f)
 		{
 			if(!level.levelManager.isChallenge)
 			{
@@ -586,7 +586,7 @@ public class Tower : MonoBehaviour
 		
 		if(Utilites.isPhone)
 		{
-			if(level.state==GameState.HELP || level.state==0)
+			if(level.state==GameState.HELP || level.state==GameState.GAME)
 			{
 				updateDoubleTap();
 				updateZoom();
@@ -599,7 +599,7 @@ public class Tower : MonoBehaviour
 		{
 			updateCannonsMove();
 		}
-		if(level.state!=0)return;
+		if(level.state!=GameState.GAME)return;
 		
 		updateCannonsMove();
 		
@@ -658,7 +658,7 @@ public class Tower : MonoBehaviour
 		}
 		
 		float q=1-(float)current/(float)total; // от 1 до 0, чем меньше башня разрушена, тем ближе к 1
-        float v = level.health/350f;
+        float v = level.health/Level.maxHealth;
 		
 		if(q>v)
 		{
@@ -772,7 +772,7 @@ public class Tower : MonoBehaviour
 		mover();
         if (level.levelManager.isChallenge && LevelChallengeSettings.eye == "always")
         {
-            if (eyeState == 0) eyeAddCounter = eyeAddTime;
+            if (eyeState == EyeState.NOT_ACTIVE) eyeAddCounter = eyeAddTime;
             if (eyeState == 2) eyeActiveCounter = 0;
             if (eyeState != 1 && eyeState != 2&&level.levelManager.gameStarted)
             {
@@ -781,14 +781,14 @@ public class Tower : MonoBehaviour
         }
         if (level.state == GameState.GAME && level.levelManager.gameStarted)
         {
-            if (this.eyeState == 0)
+            if (this.eyeState == EyeState.NOT_ACTIVE)
             {
                 if (!level.levelManager.isSwEyeOn) return;
 
                 eyeAddCounter += Level.deltaTime;
                 if (eyeAddCounter >= eyeAddTime)
                 {
-                    this.eyeState = 4;
+                    this.eyeState = EyeState.DOWN;
                     eyeAddCounter = eyeAddTime;
                     HintPanels.eyeReady = true;
                 }
@@ -907,7 +907,7 @@ public class Tower : MonoBehaviour
                             level.bottomMenuUpgr.show(c);
                         }
                     }
-                    eyeState = 0;
+                    eyeState = EyeState.NOT_ACTIVE;
                     eyeAddCounter = 0;
                     level.btEye.progress = 0;
                 }
@@ -919,7 +919,7 @@ public class Tower : MonoBehaviour
             }
 
 
-            if (eyeState == 1 || eyeState == 2 || eyeState == 4)
+            if (eyeState == 1 || eyeState == 2 || eyeState == EyeState.DOWN)
             {
                 headGearTime = 500;
                 floorGearTime = 500;
@@ -1133,7 +1133,7 @@ public class Tower : MonoBehaviour
 	
 	private void mover()
     {
-        if (eyeState == 0)
+        if (eyeState == EyeState.NOT_ACTIVE)
         {
             return;
         }
