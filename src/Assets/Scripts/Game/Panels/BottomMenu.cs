@@ -175,7 +175,7 @@ public class BottomMenu : MonoBehaviour {
 
 		if (!HintPanels.buyMenuShow || (!LevelChallengeSettings.machinegun && isChallenge || !isChallenge && sp.upgrMachineGunIndex.IndexOf("1") == -1))
 		{
-			btMachineGun.state = 4;
+			btMachineGun.state = BottomItemState.INACTIVE;
 		}
 		else
 		{
@@ -184,7 +184,7 @@ public class BottomMenu : MonoBehaviour {
 
 		if (!HintPanels.buyMenuShow || (!LevelChallengeSettings.heavygun && isChallenge || !isChallenge && sp.upgrHeavyGunIndex.IndexOf("1") == -1 && Level.levelIndex < 2))
 		{
-			btHeavyGun.state = 4;
+			btHeavyGun.state = BottomItemState.INACTIVE;
         }
 		else
 		{
@@ -193,7 +193,7 @@ public class BottomMenu : MonoBehaviour {
 
 		if (!HintPanels.buyMenuShow || (!LevelChallengeSettings.saws && isChallenge || !isChallenge && sp.upgrSawsIndex.IndexOf("1") == -1 && Level.levelIndex < 8))
 		{
-			btSaws.state = 4;
+			btSaws.state = BottomItemState.INACTIVE;
 		}
 		else
 		{
@@ -202,7 +202,7 @@ public class BottomMenu : MonoBehaviour {
 
         if (!HintPanels.buyMenuShow || (!LevelChallengeSettings.lightning && isChallenge || !isChallenge && sp.upgrLightningIndex.IndexOf("1") == -1 && Level.levelIndex < 5))
         {
-            btLightning.state = 4;
+            btLightning.state = BottomItemState.INACTIVE;
         }
 		else
 		{
@@ -234,7 +234,7 @@ public class BottomMenu : MonoBehaviour {
 
 	private void checkForBuy(BuyButton bt)
 	{
-		if (bt.state == 4) return;
+		if (bt.state == BottomItemState.INACTIVE) return;
 
 		if (level.money < bt.price)
 		{
