@@ -40,11 +40,11 @@ public class EnemyInfo
         this.descrition = (xml.GetNodeList("descr")[0] as XMLNode)["_text"].ToString();
         this.armorStr = (xml.GetNodeList("armor")[0] as XMLNode)["_text"].ToString();
         this.speedStr = (xml.GetNodeList("speed")[0] as XMLNode)["_text"].ToString();
-        XMLNode xMLNode = xml.GetNodeList("colors")[0] as XMLNode;
-        this.colorHealth = EnemiesInfo.getColorFromString((xMLNode.GetNodeList("health")[0] as XMLNode)["_text"].ToString());
-        this.colorDamage = EnemiesInfo.getColorFromString((xMLNode.GetNodeList("damage")[0] as XMLNode)["_text"].ToString());
-        this.colorArmor = EnemiesInfo.getColorFromString((xMLNode.GetNodeList("armor")[0] as XMLNode)["_text"].ToString());
-        this.colorSpeed = EnemiesInfo.getColorFromString((xMLNode.GetNodeList("speed")[0] as XMLNode)["_text"].ToString());
+        XMLNode colors = xml.GetNodeList("colors")[0] as XMLNode;
+        this.colorHealth = EnemiesInfo.getColorFromString((colors.GetNodeList("health")[0] as XMLNode)["_text"].ToString());
+        this.colorDamage = EnemiesInfo.getColorFromString((colors.GetNodeList("damage")[0] as XMLNode)["_text"].ToString());
+        this.colorArmor = EnemiesInfo.getColorFromString((colors.GetNodeList("armor")[0] as XMLNode)["_text"].ToString());
+        this.colorSpeed = EnemiesInfo.getColorFromString((colors.GetNodeList("speed")[0] as XMLNode)["_text"].ToString());
         XMLNodeList nodeList = xml.GetNodeList("defense");
         if (nodeList != null)
         {
