@@ -56,8 +56,8 @@ public class LevelManager
         maxCannonsCount = maxFloorsCount * 2;
 		maxUpgradeIndex1 = int.Parse(curLevelXml.GetValue("@maxUpgrade1"));
 		maxUpgradeIndex2 = int.Parse(curLevelXml.GetValue("@maxUpgrade2"));
-		healthStars2 = Mathf.FloorToInt(int.Parse(curLevelXml.GetValue("@healthStars2"))/100f*(350+Upgrades.getUpgr("TOWER", "health")*350));
-		healthStars3 =  Mathf.FloorToInt(int.Parse(curLevelXml.GetValue("@healthStars3"))/100f*(350+Upgrades.getUpgr("TOWER", "health")*350));
+		healthStars2 = Mathf.FloorToInt(int.Parse(curLevelXml.GetValue("@healthStars2"))/100f*(Level.maxHealth+Upgrades.getUpgr("TOWER", "health")*Level.maxHealth));
+		healthStars3 =  Mathf.FloorToInt(int.Parse(curLevelXml.GetValue("@healthStars3"))/100f*(Level.maxHealth+Upgrades.getUpgr("TOWER", "health")*Level.maxHealth));
 		towerPoints1 =  Mathf.RoundToInt(int.Parse(curLevelXml.GetValue("@towerPoints1"))*MPCController.towerpointsKOF);
 		towerPoints2 =  Mathf.RoundToInt(int.Parse(curLevelXml.GetValue("@towerPoints2"))*MPCController.towerpointsKOF);
 		towerPoints3 =  Mathf.RoundToInt(int.Parse(curLevelXml.GetValue("@towerPoints3"))*MPCController.towerpointsKOF);

@@ -24,7 +24,7 @@ public class PanelNewCannon:MonoBehaviour {
 	}
 
 	public void show (Level level,string id) {
-		state = 1;
+		state = PanelState.SHOW;
 		this.level=level;
 
 		ArrayList arr=CannonInfo.getArr(id);
@@ -83,7 +83,7 @@ public class PanelNewCannon:MonoBehaviour {
 		
 	}
 	public void hideComplete() {
-		state=2;
+		state=PanelState.CLOSE;
 		level.state=GameState.GAME;
 	}
 }

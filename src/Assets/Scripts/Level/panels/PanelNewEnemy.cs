@@ -25,7 +25,7 @@ public class PanelNewEnemy:MonoBehaviour {
 	}
 	public void show(EnemyType et , Level level) {
 		this.level=level;
-		state = 1;
+		state = PanelState.SHOW;
 		level.waveIconLeft.enabled =false;
 		level.waveIconRight.enabled =false;
 		exSprite spr=card.GetComponent<exSprite>();
@@ -63,7 +63,7 @@ public class PanelNewEnemy:MonoBehaviour {
 		SoundManager.playWindow4();
 		animation.Play("anim new enemy hide");
 		level.blackBg.hideShadow(0.3f);
-		state = 0;
+		state = PanelState.HIDE;
 		level.waveIconLeft.enabled =true;
 		level.waveIconRight.enabled =true;
 	}
