@@ -917,7 +917,7 @@ public class Level : MonoBehaviour
 	}
 	
 	public bool everyMs(int numberOfMsToCheck) {
-        return (int)((totalTimeMs-deltaTime)/numberOfMsToCheck) != (int)(totalTimeMs/numberOfMsToCheck);
+        return (int)((totalTimeMs-deltaTime)/numberOfMsToCheck) != totalTimeMs/numberOfMsToCheck;
     }
     
     public List<Enemy> getEnemiesInRadius(float x0, float y0, float r, bool includeSensor = false) {
