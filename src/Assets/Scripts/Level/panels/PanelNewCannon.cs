@@ -34,8 +34,8 @@ public class PanelNewCannon:MonoBehaviour {
 		XMLParser parser = new XMLParser();
 		XMLNode xDoc=parser.Parse(xmlInfo.text);
 		
-		XMLNode xPlantsNode=xDoc.GetNodeList("cannons")[0]as XMLNode;
-		XMLNodeList xItemsList=xPlantsNode.GetNodeList("item");
+		XMLNode xCannonsNode=xDoc.GetNodeList("cannons")[0]as XMLNode;
+		XMLNodeList xItemsList=xCannonsNode.GetNodeList("item");
 		
 		
 		for (int i=0; i<xItemsList.Count; i++) {

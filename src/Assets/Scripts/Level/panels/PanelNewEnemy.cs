@@ -52,9 +52,9 @@ public class PanelNewEnemy:MonoBehaviour {
 		SoundManager.playWindow4();
 	}
 	void setIcon (String cannon , exSprite icon , exSpriteFont txt) {
-		bool b=cannon!=string.Empty;
-		icon.gameObject.SetActive(b);
-		txt.gameObject.SetActive(b);
+		bool hasCannon=cannon!=string.Empty;
+		icon.gameObject.SetActive(hasCannon);
+		txt.gameObject.SetActive(hasCannon);
 		if (cannon!=string.Empty) {
 			icon.SetSprite( icon.atlas, icon.atlas.GetIndexByName(cannon),false);
 		}

@@ -154,11 +154,11 @@ public class Level : MonoBehaviour
 	}
 	
 	void updateSelectCannon() {
-		bool f = selectedCannon!=null;
-		cannonDistanceLeft.renderer.enabled = f;
-		cannonDistanceRight.renderer.enabled = f;
+		bool isCannonSelected = selectedCannon!=null;
+		cannonDistanceLeft.renderer.enabled = isCannonSelected;
+		cannonDistanceRight.renderer.enabled = isCannonSelected;
 		
-		if(f) {
+		if(isCannonSelected) {
 			cannonDistanceLeft.transform.setLocalPosX(-selectedCannon.distance-Cannon.WIDTH*1.5f);
 			cannonDistanceRight.transform.setLocalPosX(selectedCannon.distance+Cannon.WIDTH*1.5f);
 			
@@ -838,10 +838,10 @@ public class Level : MonoBehaviour
 	
 	//order!
 	void orderEnemies() {
-		bool bb = true;
+		bool swapped = true;
 		
-		while(bb) {
-			bb = false;
+		while(swapped) {
+			swapped = false;
 			for(int i=0; i<enemies.Count; i++) {
 				for(int j=0; j<enemies.Count; j++) {
 					if(i==j) continue;
@@ -851,7 +851,7 @@ public class Level : MonoBehaviour
 					
 					if(i<j) {
 						if(e1.transform.localPosition.y < e2.transform.localPosition.y) {
-							bb = true;
+							swapped = true;
 							
 							enemies[j] = e1;
 							enemies[i] = e2;
