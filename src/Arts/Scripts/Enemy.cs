@@ -398,18 +398,18 @@ public class Enemy : CollisionObject {
 		fps = 25;
 		if (state == 0) {
 			float posX = x;
-			bool cond = (side == "left" && posX < stopX) || (side == "right" && posX > stopX);
+			bool beforeStop = (side == "left" && posX < stopX) || (side == "right" && posX > stopX);
 			
-			if (cond || mcEnemy.currentFrame < walk2) {
-				float sp = speed * Time.deltaTime*1000/24;
+			if (beforeStop || mcEnemy.currentFrame < walk2) {
+				float step = speed * Time.deltaTime*1000/24;
 				if (isShock) {
-					sp*=shockSlow;
+					step*=shockSlow;
 					fps = 50*shockSlow;
 				}
-				if (!cond) {
-					sp /= 2;
+				if (!beforeStop) {
+					step /= 2;
 				}
-				x+= sp;
+				x+= step;
 			} else {
 				state = 1;
 			}

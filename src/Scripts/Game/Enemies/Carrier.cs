@@ -38,9 +38,9 @@ public class Carrier : Enemy
 	public override void shoot()
 	{
 		float x = base.transform.localPosition.x;
-		float num = this.y - 30f;
-		Enemy enemy = this.level.levelManager.createEnemy("capsule", base.side, num, x, true);
-		Utilites.setLocalPosXY(enemy.transform, x, num);
+		float y = this.y - 30f;
+		Enemy enemy = this.level.levelManager.createEnemy("capsule", base.side, y, x, true);
+		Utilites.setLocalPosXY(enemy.transform, x, y);
 	}
 
 	protected override void createDieEffect()

@@ -66,22 +66,22 @@ public class Factory : Enemy
     public void createMine()
     {
         float x = 43f * base.scaleX + base.transform.localPosition.x;
-        float num = this.y + 103f;
-        Enemy enemy = this.level.levelManager.createEnemy("mina", base.side, num, x, true);
-        Utilites.setLocalPosXY(enemy.transform, x, num);
+        float y = this.y + 103f;
+        Enemy enemy = this.level.levelManager.createEnemy("mina", base.side, y, x, true);
+        Utilites.setLocalPosXY(enemy.transform, x, y);
         enemy.money = 0f;
         (enemy as Mina).isFromFactory = true;
     }
 
     protected override void createDieEffect()
     {
-        GameObject gameObject = this.level.InstantiateObject(this.level.rastFactory.instExplode);
-        gameObject.transform.parent = this.mcEnemy.transform.parent;
+        GameObject obj = this.level.InstantiateObject(this.level.rastFactory.instExplode);
+        obj.transform.parent = this.mcEnemy.transform.parent;
         Vector3 localPosition = new Vector3(base.levelX + this.selectRct.x, base.levelY + 50f, base.transform.localPosition.z - 0.01f);
-        gameObject.transform.localPosition = localPosition;
-        gameObject.AddComponent<AutoRemoveObject>();
-        this.level.addEffect(gameObject.GetComponent<MovieClip>());
-        gameObject.GetComponent<exSprite>().scale = new Vector2(1.5f, 1.5f);
+        obj.transform.localPosition = localPosition;
+        obj.AddComponent<AutoRemoveObject>();
+        this.level.addEffect(obj.GetComponent<MovieClip>());
+        obj.GetComponent<exSprite>().scale = new Vector2(1.5f, 1.5f);
     }
 
     protected override void die(Bullet bullet)
