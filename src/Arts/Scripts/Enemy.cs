@@ -705,7 +705,7 @@ public class Enemy : CollisionObject {
 		
 		int add = Mathf.FloorToInt(money + money*Upgrades.getUpgr("TOWER", "moneyEnemy"));
 		level.money+=add;
-		AutoRemoveText r = ((GameObject)level.InstantiateObject(level.rastFactory.autoRemoveText)).GetComponent<AutoRemoveText>();
+		AutoRemoveText r = level.InstantiateObject(level.rastFactory.autoRemoveText).GetComponent<AutoRemoveText>();
 		r.initialize("+"+add, 1000);
 		r.textField.anchor = exPlane.Anchor.MidLeft;
 		r.textField.fontInfo = r.fonts[1];
@@ -733,8 +733,7 @@ public class Enemy : CollisionObject {
 	protected virtual void createDieEffect() {
 		GameObject obj = level.InstantiateObject(level.rastFactory.instExplode);
 		obj.transform.parent = mcEnemy.transform.parent;
-		Vector3 vec = new Vector3(levelX + selectRct.x, levelY + selectRct.y, transform.localPosition.z - 0.01f);
-		obj.transform.localPosition = vec;
+		obj.transform.localPosition = new Vector3(levelX + selectRct.x, levelY + selectRct.y, transform.localPosition.z - 0.01f);
 		obj.AddComponent<AutoRemoveObject>();
 		level.addEffect(obj.GetComponent<MovieClip>());
 	}
@@ -755,7 +754,7 @@ public class Enemy : CollisionObject {
 	public virtual void dispose() {
 		for(int i=0;i<level.bullets.Count;i++) {
 			Bullet bullet = level.bullets[i];
-			if (bullet.target == this as Enemy) {
+			if (bullet.target == this) {
 				bullet.isFreeFly = true;	
 			}
 		}

@@ -77,8 +77,7 @@ public class Factory : Enemy
     {
         GameObject obj = this.level.InstantiateObject(this.level.rastFactory.instExplode);
         obj.transform.parent = this.mcEnemy.transform.parent;
-        Vector3 localPosition = new Vector3(base.levelX + this.selectRct.x, base.levelY + 50f, base.transform.localPosition.z - 0.01f);
-        obj.transform.localPosition = localPosition;
+        obj.transform.localPosition = new Vector3(base.levelX + this.selectRct.x, base.levelY + 50f, base.transform.localPosition.z - 0.01f);
         obj.AddComponent<AutoRemoveObject>();
         this.level.addEffect(obj.GetComponent<MovieClip>());
         obj.GetComponent<exSprite>().scale = new Vector2(1.5f, 1.5f);
