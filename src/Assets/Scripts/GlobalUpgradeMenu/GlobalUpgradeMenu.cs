@@ -64,12 +64,12 @@ public class GlobalUpgradeMenu : MonoBehaviour
         
         if (Utilites.isPhone)
         {
-            if(Utilites.cameraSize == 342)
+            if(Utilites.cameraSize == Utilites.cameraSizeIPhone)
             {
                 Utilites.setLocalPosY(containerTop, -39f);
                 Utilites.setLocalPosY(containerBottom, 45f);
             }
-            else if(Utilites.cameraSize == 320)
+            else if(Utilites.cameraSize == Utilites.cameraSizeIPhone5)
             {
                 Utilites.setLocalPosY(containerTop,  -63f);
                 Utilites.setLocalPosY(containerBottom, 65f);
@@ -290,8 +290,8 @@ public class GlobalUpgradeMenu : MonoBehaviour
 
     IEnumerator showCourutine()
     {
-        ((exViewportPosition)mainMenu.mainContainerTop.GetComponent<exViewportPosition>()).enabled = false;
-        ((exViewportPosition)mainMenu.mainContainerBottom.GetComponent<exViewportPosition>()).enabled = false;
+        mainMenu.mainContainerTop.GetComponent<exViewportPosition>().enabled = false;
+        mainMenu.mainContainerBottom.GetComponent<exViewportPosition>().enabled = false;
 
         mainMenu.backBg.showShadowSolid();
 
@@ -399,7 +399,7 @@ public class GlobalUpgradeMenu : MonoBehaviour
 
             GameObject particles = Instantiate(partsBigInst) as GameObject;
             particles.AddComponent<AutoRemoveParticleSystem>();
-            particles.transform.position = (curItem as UpgrButton).transform.position;
+            particles.transform.position = curItem.transform.position;
             Utilites.setLocalPosZ(particles.transform, particles.transform.localPosition.z - 1f);
             particles.particleSystem.Play();
         }
@@ -477,8 +477,7 @@ public class GlobalUpgradeMenu : MonoBehaviour
             UILocalize lc = textUpgradeName1.GetComponent<UILocalize>();
             lc.textRight = " " + curItem.nDigits + ":";
             lc.SetKey("Tower Research");
-            UILocalize lc2 = textUpgradeName2.GetComponent<UILocalize>();
-            lc2.SetKey(upgr.title);
+            textUpgradeName2.GetComponent<UILocalize>().SetKey(upgr.title);
             textUpgradeDescr.GetComponent<UILocalize>().SetKey(upgr.description);
         }
         else
@@ -694,10 +693,10 @@ public class GlobalUpgradeMenu : MonoBehaviour
         else
         {
             cornerB.renderer.enabled = true;
-            float mmm = 1;
+            float ySign = 1;
             if (btCurSelected == btSG || btCurSelected == btEG)
             {
-                mmm = -1;
+                ySign = -1;
             }
             if (btCurSelected == btEG || btCurSelected == btMG)
             {
@@ -707,8 +706,8 @@ public class GlobalUpgradeMenu : MonoBehaviour
             {
                 cornerB.height = 186;
             }
-            cornerB.scale = new Vector2(1f, 1 * mmm);
-            cornerB.offset = new Vector2(10, -10 * mmm);
+            cornerB.scale = new Vector2(1f, 1 * ySign);
+            cornerB.offset = new Vector2(10, -10 * ySign);
         }
 
 

@@ -157,41 +157,41 @@ public class UpgrButton : MonoBehaviour {
 			string nDigits2 =  nDigits+"-2";
 			string nDigits3 =  nDigits+"-3";
 			
-			Upgrade upgr1 = upgrs[nDigits1];
-			this.upgr1TextureName = upgr1.iconName;
+			Upgrade subUpgr = upgrs[nDigits1];
+			this.upgr1TextureName = subUpgr.iconName;
 			//	if cost of weapon has not been yet paid we displaying ? icon
-			icon1.SetSprite(icon1.atlas, icon1.atlas.GetIndexByName(isWeaponBought ? upgr1.iconName : "help"));
+			icon1.SetSprite(icon1.atlas, icon1.atlas.GetIndexByName(isWeaponBought ? subUpgr.iconName : "help"));
 			isUpgr1Bougth = gum.upgrIndex.IndexOf(nDigits1)>-1;
 			icon1.renderer.material = isUpgr1Bougth ? matNormal : matGray;		
 			
-			this.upgr1 = upgr1;
+			this.upgr1 = subUpgr;
 			
 			if (isWeaponBought && !isUpgr1Bougth) {
-				price = upgr1.price;
+				price = subUpgr.price;
 			}
 			
-			upgr1 = upgrs[nDigits2];
-			this.upgr2TextureName = upgr1.iconName;
-			icon2.SetSprite(icon1.atlas, icon1.atlas.GetIndexByName(isWeaponBought && isUpgr1Bougth ? upgr1.iconName : "help"));
+			subUpgr = upgrs[nDigits2];
+			this.upgr2TextureName = subUpgr.iconName;
+			icon2.SetSprite(icon1.atlas, icon1.atlas.GetIndexByName(isWeaponBought && isUpgr1Bougth ? subUpgr.iconName : "help"));
 			isUpgr2Bougth = gum.upgrIndex.IndexOf(nDigits2)>-1;
 			icon2.renderer.material = isUpgr2Bougth ? matNormal : matGray;
 			
-			this.upgr2 = upgr1;
+			this.upgr2 = subUpgr;
 			
 			if (isUpgr1Bougth && !isUpgr2Bougth) {
-				price = upgr1.price;
+				price = subUpgr.price;
 			}
 									
 			if (!isBig) {
-				upgr1 = upgrs[nDigits3];
-				this.upgr3TextureName = upgr1.iconName;
-				icon3.SetSprite(icon1.atlas, icon1.atlas.GetIndexByName(isWeaponBought && isUpgr2Bougth ? upgr1.iconName: "help"));
+				subUpgr = upgrs[nDigits3];
+				this.upgr3TextureName = subUpgr.iconName;
+				icon3.SetSprite(icon1.atlas, icon1.atlas.GetIndexByName(isWeaponBought && isUpgr2Bougth ? subUpgr.iconName: "help"));
 				isUpgr3Bougth = gum.upgrIndex.IndexOf(nDigits3)>-1;
 				icon3.renderer.material = isUpgr3Bougth ? matNormal : matGray;
-				this.upgr3 = upgr1;
+				this.upgr3 = subUpgr;
 								
 				if (isUpgr2Bougth && !isUpgr3Bougth && nDigits != "1") {
-					price = upgr1.price;
+					price = subUpgr.price;
 				}						
 			}			
 		}
