@@ -201,10 +201,10 @@ public class HintPanels : MonoBehaviour {
 
 				if (level.tower.cannons.Count == 2) {
 					Vector3 fromPos = towerCellPosToArrowLocal(level.tower.cannons[1].cell.pos);		// cannon position
-					int cCol = level.tower.cannons[1].cell.col == 0 && level.tower.cannons[1].cell.row == 2 ? 1 : 2;
-					Vector3 toPos = towerCellPosToArrowLocal(level.tower.cells[cCol][0].pos);			// cell position
+					int cRow = level.tower.cannons[1].cell.col == 0 && level.tower.cannons[1].cell.row == 2 ? 1 : 2;
+					Vector3 toPos = towerCellPosToArrowLocal(level.tower.cells[cRow][0].pos);			// cell position
 					showHintMove(6, fromPos, toPos, -50);
-					cannonGhost.addGhost("m", cCol, 0);
+					cannonGhost.addGhost("m", cRow, 0);
 				}
 			}
 		
@@ -258,10 +258,10 @@ public class HintPanels : MonoBehaviour {
 						if (currentSubHint == 1) {
 							currentSubHint = 2;
 							Vector3 fromPos = towerCellPosToArrowLocal(level.tower.cannons[1].cell.pos);		// cannon position
-							int cCol = cannons[0].cell.row == 1 ? 2 : 1;
-							Vector3 toPos = towerCellPosToArrowLocal(level.tower.cells[cCol][2].pos);	// cell position
+							int cRow = cannons[0].cell.row == 1 ? 2 : 1;
+							Vector3 toPos = towerCellPosToArrowLocal(level.tower.cells[cRow][2].pos);	// cell position
 							showHintMove(7, fromPos, toPos, 30);
-							cannonGhost.addGhost("m", cCol, 2);
+							cannonGhost.addGhost("m", cRow, 2);
 						}
 						else moveFrom = towerCellPosToArrowLocal(level.tower.cannons[1].cell.pos);
 					}
@@ -341,8 +341,8 @@ public class HintPanels : MonoBehaviour {
 		}
 		// Level3
 		else if (Level.levelIndex == 2) {
-			if (level.panelNewCannon.state == 0) level.panelNewCannon.show(level, "h1");
-			if (level.panelNewCannon.state != 2) return;
+			if (level.panelNewCannon.state == PanelState.HIDE) level.panelNewCannon.show(level, "h1");
+			if (level.panelNewCannon.state != PanelState.CLOSE) return;
 
 			// disable sell button
 			if (!level.levelManager.gameStarted) level.bottomMenuUpgr.btSell.state = BottomItemState.INACTIVE;
@@ -498,8 +498,8 @@ public class HintPanels : MonoBehaviour {
 		}
 		// Level6
 		else if (Level.levelIndex == 5) {
-			if (level.panelNewCannon.state == 0) level.panelNewCannon.show(level, "l1");
-			if (level.panelNewCannon.state != 2) return;
+			if (level.panelNewCannon.state == PanelState.HIDE) level.panelNewCannon.show(level, "l1");
+			if (level.panelNewCannon.state != PanelState.CLOSE) return;
 
 			if (showedIndHide.IndexOf(15) == -1) {
 				// disable sell button
@@ -555,8 +555,8 @@ public class HintPanels : MonoBehaviour {
 		}
 		// Level9
 		else if (Level.levelIndex == 8) {
-			if (level.panelNewCannon.state == 0) level.panelNewCannon.show(level, "s1");
-			if (level.panelNewCannon.state != 2) return;
+			if (level.panelNewCannon.state == PanelState.HIDE) level.panelNewCannon.show(level, "s1");
+			if (level.panelNewCannon.state != PanelState.CLOSE) return;
 
 			if (showedIndHide.IndexOf(16) == -1) {
 				// disable sell button
@@ -825,13 +825,13 @@ public class HintPanels : MonoBehaviour {
 		showHintMove(ind);
 	}
 	IEnumerator moveHintCourutine() {
-		bool b = true;
+		bool moving = true;
 
 		arrow.transform.localPosition = moveFrom;
 		handInside.animation.Play("anim hand down");
 		yield return new WaitForSeconds(0.5f);
 
-		while (b) {
+		while (moving) {
 			Vector3 p = Vector3.MoveTowards(arrow.transform.localPosition, moveTo, 3);
 			arrow.transform.localPosition = p;
 
@@ -841,14 +841,14 @@ public class HintPanels : MonoBehaviour {
 				handInside.animation.Play("anim hand up");
 				yield return new WaitForSeconds(0.5f);
 
-				while (b) {
+				while (moving) {
 					Vector3 p1 = Vector3.MoveTowards(arrow.transform.localPosition, moveFrom, 12);
 					arrow.transform.localPosition = p1;
 
 					yield return new WaitForSeconds(0.02f);
 					if (Mathf.Abs(p1.x - moveFrom.x) < 0.3f && Mathf.Abs(p1.y - moveFrom.y) < 0.3f) {
 						StartCoroutine(moveHintCourutine());
-						b = false;
+						moving = false;
 					}
 				}
 			}
