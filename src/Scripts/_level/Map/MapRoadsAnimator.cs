@@ -11,10 +11,10 @@ public class MapRoadsAnimator : MonoBehaviour
 			
 			b.gameObject.SetActive(show);
 			
-			bool animateFade = (i < levelInd);
+			bool showChallenge = (i < levelInd);
 
 			if (show)
-            	b.show(animateFade);
+            	b.show(showChallenge);
 			else
 				b.hide();
         }
