@@ -11,7 +11,7 @@ public class TowerCannonPath : MonoBehaviour {
 
     public void initialize(Tower t) {
         tower = t;
-        path = new int[6, 3];
+        path = new int[Tower.ROW_COUNT, Tower.COL_COUNT];
         tower.instPathCircle.SetActive(false);
     }
 
@@ -21,7 +21,7 @@ public class TowerCannonPath : MonoBehaviour {
         if (col2 < 0) {
             col2 = 0;
         }
-        if (col2 >= 3) {
+        if (col2 >= Tower.COL_COUNT) {
             col2 = 2;
         }
         if (row2 < 0) {
@@ -35,10 +35,10 @@ public class TowerCannonPath : MonoBehaviour {
             return null;
         }
 
-        int tmprow2 = row2;
-        int tmpcol2 = col2;
-        for (int i = 0; i < 6; i++) {
-            for (int j = 0; j < 3; j++) {
+        int targetRow = row2;
+        int targetCol = col2;
+        for (int i = 0; i < Tower.ROW_COUNT; i++) {
+            for (int j = 0; j < Tower.COL_COUNT; j++) {
                 path[i, j] = 0;
             }
         }
@@ -52,7 +52,7 @@ public class TowerCannonPath : MonoBehaviour {
                 if (!ready) {
                     break;
                 }
-                for (int j = 0; j < 3; j++) {
+                for (int j = 0; j < Tower.COL_COUNT; j++) {
                     if (path[i, j] == current) {
                         if (i == row2 && j == col2) {
                             ready = false;
@@ -61,7 +61,7 @@ public class TowerCannonPath : MonoBehaviour {
                         if (j - 1 > -1 && path[i, j - 1] == 0) {
                             path[i, j - 1] = current + 1;
                         }
-                        if (j + 1 < 3 && path[i, j + 1] == 0) {
+                        if (j + 1 < Tower.COL_COUNT && path[i, j + 1] == 0) {
                             path[i, j + 1] = current + 1;
                         }
 
@@ -85,7 +85,7 @@ public class TowerCannonPath : MonoBehaviour {
             if (col2 - 1 > -1 && path[row2, col2 - 1] == current) {
                 col2--;
             }
-            else if (col2 + 1 < 3 && path[row2, col2 + 1] == current) {
+            else if (col2 + 1 < Tower.COL_COUNT && path[row2, col2 + 1] == current) {
                 col2++;
             }
             else if (col2 == 1 && row2 - 1 > -1 && path[row2 - 1, col2] == current) {
@@ -149,8 +149,8 @@ public class TowerCannonPath : MonoBehaviour {
         }
         if (pathArrows.Count > 0) {
             tower.instPathCircle.SetActive(true);
-            Vector3 pos = new Vector3(tower.offsetX + tmpcol2 * Cannon.WIDTH + Cannon.WIDTH / 2f,
-                tower.offsetY + tmprow2 * Cannon.HEIGHT - Cannon.HEIGHT / 2f, -3);
+            Vector3 pos = new Vector3(tower.offsetX + targetCol * Cannon.WIDTH + Cannon.WIDTH / 2f,
+                tower.offsetY + targetRow * Cannon.HEIGHT - Cannon.HEIGHT / 2f, -3);
             tower.instPathCircle.transform.localPosition = pos;
         }
         return pathSequence;
