@@ -51,8 +51,7 @@ public static class Utilites {
 
 
     public static bool isLowDevice() {
-        bool isLow = false;
-        return isLow;
+        return false;
     }
     
     public static bool isOSX() {
@@ -324,8 +323,7 @@ public static class Utilites {
     public static float DistBetweenPoints(float x1, float y1, float x2, float y2) {
         float a = x1 - x2;
         float b = y1 - y2;
-        float distBetween = Mathf.Sqrt(a * a + b * b);
-        return distBetween;
+        return Mathf.Sqrt(a * a + b * b);
     }
 
     public static float AngleBetweenPoints(Vector3 point1, Vector3 point2) {
@@ -339,8 +337,7 @@ public static class Utilites {
     public static float AngleBetweenPoints3(float x1, float y1, float x2, float y2) {
         float a = x1 - x2;
         float b = y1 - y2;
-        float angle = (Mathf.Atan2(b, a))/(Mathf.PI)*180;
-        return angle;
+        return (Mathf.Atan2(b, a))/(Mathf.PI)*180;
     }
 
     public static Vector3 directionFromAngle(float angle) {
@@ -418,8 +415,7 @@ public static class Utilites {
         char c4 = GetHex(Mathf.RoundToInt(g % 16));
         char c5 = GetHex(Mathf.FloorToInt(b / 16));
         char c6 = GetHex(Mathf.RoundToInt(b % 16));
-        string result = string.Empty + c1 + c2 + c3 + c4 + c5 + c6;
-        return result;
+        return string.Empty + c1 + c2 + c3 + c4 + c5 + c6;
     }
 
     public static Color HexToRGB(string color) {
