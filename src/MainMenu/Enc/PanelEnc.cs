@@ -28,12 +28,12 @@ public class PanelEnc : MonoBehaviour
     {
         if(Utilites.isPhone)
         {
-            if(Utilites.cameraSize == 342)
+            if(Utilites.cameraSize == Utilites.cameraSizeIPhone)
             {
                 Utilites.setLocalPosY(containerTop, -39);
                 Utilites.setLocalPosY(containerBottom.transform, -50);
             }
-            else if(Utilites.cameraSize == 320)
+            else if(Utilites.cameraSize == Utilites.cameraSizeIPhone5)
             {
                 Utilites.setLocalPosY(containerTop, -63);
                 Utilites.setLocalPosY(containerBottom.transform, -60);

@@ -151,10 +151,10 @@ public class PanelEncContainerEnemies:SlideScroll {
 	}
 
 	void setIcon (String cannon , exSprite icon , exSpriteFont txt , exSprite bg) {
-		bool b=cannon!=string.Empty;
-		icon.gameObject.SetActive(b);
-		bg.gameObject.SetActive(b);
-		txt.gameObject.SetActive(b);
+		bool hasCannon=cannon!=string.Empty;
+		icon.gameObject.SetActive(hasCannon);
+		bg.gameObject.SetActive(hasCannon);
+		txt.gameObject.SetActive(hasCannon);
 		if (cannon!=string.Empty) {
 			icon.SetSprite( icon.atlas, icon.atlas.GetIndexByName(cannon),false);
 		}

@@ -47,10 +47,10 @@ public class PanelLanguage : MonoBehaviour {
 	}
 
 	void onLangClick(object sender ,EventArgs e) {
-		String s=(sender as exButton).name;
-		if (s!=Localization.language) {
-			Languages.Instance.updateLanguages(s);
-			Localization.language=s;
+		String language=(sender as exButton).name;
+		if (language!=Localization.language) {
+			Languages.Instance.updateLanguages(language);
+			Localization.language=language;
 
 			SetButtonByLanguage();
 			hide(sender,e);

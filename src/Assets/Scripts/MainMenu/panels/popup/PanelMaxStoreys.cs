@@ -17,15 +17,15 @@ public class PanelMaxStoreys : MonoBehaviour
 	public void SetPositions()
 	{
 		var textWidth = txtMaxStoreys.boundingRect.width + 40 + txtMaxStoreysNumber.boundingRect.width;
-		var s1 = textWidth - bg.width;
-		float d = 0;
-		if (s1 < -145) {
-			s1 =-145;
-			d = (bg.width - 145 - textWidth)/2;
+		var bgX = textWidth - bg.width;
+		float textX = 0;
+		if (bgX < -145) {
+			bgX =-145;
+			textX = (bg.width - 145 - textWidth)/2;
 		}
-		Utilites.setLocalPosX(txtMaxStoreys.transform,d);
+		Utilites.setLocalPosX(txtMaxStoreys.transform,textX);
 		txtMaxStoreys.GetComponent<exSpriteFontAutoSize>().updateAnchors();
-		Utilites.setLocalPosX(bg.transform, s1);
+		Utilites.setLocalPosX(bg.transform, bgX);
 	}
 
 

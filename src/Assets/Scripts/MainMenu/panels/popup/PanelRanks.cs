@@ -80,7 +80,7 @@ public class PanelRanks : MonoBehaviour {
 
 			textAddStorey.gameObject.SetActive(curRangsIndex==2 || curRangsIndex==5);
 		}
-		int maxStoreys =5;
+		int maxStoreys =Tower.TOTAL_FLOORS;
 		if (curRangsIndex<2) {
 			maxStoreys=3;
 		} else if (curRangsIndex<5) {
