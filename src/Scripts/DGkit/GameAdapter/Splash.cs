@@ -5,7 +5,7 @@ public class Splash : MonoBehaviour
 	public static bool loadGame = false;
 	public TextAsset xmlEnemiesDescr;
 	public static bool loadCongrat;
-	private bool b;
+	private bool levelLoadStarted;
 
 	private void updateProcess ()
 	{
@@ -62,10 +62,10 @@ public class Splash : MonoBehaviour
 	// Update is called once per frame
 	private void Update ()
 	{
-		if (b)
+		if (levelLoadStarted)
 			return;
 
-		b = true;
+		levelLoadStarted = true;
 
 		if (loadCongrat) {
 			LoadingPanel.instance.loadLevel ("congratulations");
