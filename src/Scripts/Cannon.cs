@@ -654,7 +654,7 @@ public class Cannon : MonoBehaviour
             {
                 deltaTime *= 2;
             }
-            deltaTime += deltaTime * (float)Upgrades.getUpgr("TOWER", "speed"); 
+            deltaTime += deltaTime * Upgrades.getUpgr("TOWER", "speed"); 
 
             reloadCounter -= (int)deltaTime;
             reload_arrow.renderer.enabled = true;
@@ -675,7 +675,7 @@ public class Cannon : MonoBehaviour
             if (cell.col == 1 && bulletsCounter < bullets)
             {
                 deltaTime = Level.deltaTime / oneBulletReloadSlow; //время прошедшее с последнего обновления	
-                deltaTime += deltaTime * (float)Upgrades.getUpgr("TOWER", "speed"); 
+                deltaTime += deltaTime * Upgrades.getUpgr("TOWER", "speed"); 
 
                 oneBulletReloadCounter += (int)deltaTime;
 
