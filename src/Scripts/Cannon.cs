@@ -225,23 +225,23 @@ public class Cannon : MonoBehaviour
         this.level = level;
 		tower = level.tower;
 
-        string gunLevel = "M";
+        string gunPrefix = "M";
         if (this is CannonHeavyGun)
         {
-            gunLevel = "H";
+            gunPrefix = "H";
         }
         else if(this is CannonElectroGun)
         {
-            gunLevel = "E";
+            gunPrefix = "E";
         }
         else if(this is CannonSawGun)
         {
-            gunLevel = "S";
+            gunPrefix = "S";
         }
 
         for (int i = 0; i < upgradesNames.Count; i++)
         {
-            upgradesNames[i] = gunLevel + upgradesNames[i];
+            upgradesNames[i] = gunPrefix + upgradesNames[i];
         }
         upgradeName = upgradesNames[0];
 
@@ -488,8 +488,8 @@ public class Cannon : MonoBehaviour
                     continue;
                 }
 
-				bool isEnemyNear = type != 2 || !enemy.isAir;
-				if (isEnemyNear && enemy.alive && enemy.preAlive && canShootEnemy(enemy))
+				bool isEnemyTargetable = type != 2 || !enemy.isAir;
+				if (isEnemyTargetable && enemy.alive && enemy.preAlive && canShootEnemy(enemy))
 				{
                     if (enemy.levelX < 0 && cell.col == 0 || enemy.levelX > 0 && cell.col == 2)
                     {

@@ -44,10 +44,10 @@ public class Upgrades {
 			}
 		}
 		float upgrValue = 0.0f;
-		foreach(KeyValuePair<string,Upgrade> upMG in upgrBase){
-			if(upgrName == "TOWER" || upMG.Key.IndexOf(upgrIndex) == 0){
-				if(indexBase.IndexOf(upMG.Key) > -1 || Level.isChallenge &&upgrName != "TOWER" ){
-					if(upMG.Value.modifer != null && upMG.Value.modifer.ContainsKey(modiferName)) upgrValue = (float)upMG.Value.modifer[modiferName];
+		foreach(KeyValuePair<string,Upgrade> upgrEntry in upgrBase){
+			if(upgrName == "TOWER" || upgrEntry.Key.IndexOf(upgrIndex) == 0){
+				if(indexBase.IndexOf(upgrEntry.Key) > -1 || Level.isChallenge &&upgrName != "TOWER" ){
+					if(upgrEntry.Value.modifer != null && upgrEntry.Value.modifer.ContainsKey(modiferName)) upgrValue = (float)upgrEntry.Value.modifer[modiferName];
 				}
 			}
 		}
