@@ -339,7 +339,7 @@ public class Cannon : MonoBehaviour
         stopFire();
         speedCounter = 0;
 
-        if (type == 4)
+        if (type == (int)WeaponType.WEPN_ELECTRO_GUN)
         {
             shootFrame = twr.totalFrames;
         }
@@ -488,7 +488,7 @@ public class Cannon : MonoBehaviour
                     continue;
                 }
 
-				bool isEnemyTargetable = type != 2 || !enemy.isAir;
+				bool isEnemyTargetable = type != (int)WeaponType.WEPN_HEAVY_GUN || !enemy.isAir;
 				if (isEnemyTargetable && enemy.alive && enemy.preAlive && canShootEnemy(enemy))
 				{
                     if (enemy.levelX < 0 && cell.col == 0 || enemy.levelX > 0 && cell.col == 2)
@@ -542,14 +542,14 @@ public class Cannon : MonoBehaviour
  
         deltaTime = 1f / twr.fps;
 
-        if (state == 0)
+        if (state == (int)WeaponState.WEPN_PRE_ATTACK)
         {
             if (twr.currentFrame == reloadFrame)
             {
                 twr.stop();
                 if (bulletsCounter <= 0)
                 {
-                    state = 2;
+                    state = CannonState.SLOW_SHOOTING;
                     reloadCounter = (int)reload;
                 }
                 else
@@ -592,7 +592,7 @@ public class Cannon : MonoBehaviour
 
                 if (canFire && cell.col != 1 && !isAnimating && curEnemy && curEnemy.alive)
                 {
-                    state = 0;
+                    state = (int)WeaponState.WEPN_PRE_ATTACK;
                     generateDamage();
                     twr.gotoAndPlay(readyShootFrame + 1);
                 }
@@ -617,7 +617,7 @@ public class Cannon : MonoBehaviour
 
         updateMove();
 
-        if (state != 2 && state != 0) // если пушка не перезаряжается и не стреляет
+        if (state != CannonState.SLOW_SHOOTING && state != (int)WeaponState.WEPN_PRE_ATTACK) // если пушка не перезаряжается и не стреляет
         {
             if (!curEnemy || !curEnemy.alive || !curEnemy.preAlive)
             {
@@ -626,7 +626,7 @@ public class Cannon : MonoBehaviour
             }
         }
 
-        if (curEnemy != null && state != 0)
+        if (curEnemy != null && state != (int)WeaponState.WEPN_PRE_ATTACK)
         {
             if ((cell.col == 0 && curEnemy.levelX < minEnemyX) || (cell.col == 2 && curEnemy.levelX > minEnemyX))
             {
@@ -646,7 +646,7 @@ public class Cannon : MonoBehaviour
         float deltaTime = 0f;
         reload_arrow.renderer.enabled = false;
 
-        if (state == 2) //если перезаряжается
+        if (state == CannonState.SLOW_SHOOTING) //если перезаряжается
         {
             deltaTime = Level.deltaTime; //время прошедшее с последнего обновления
 
@@ -737,7 +737,7 @@ public class Cannon : MonoBehaviour
 			 return;
 		}
         
-        if (cell.col == 1 || state == 2)
+        if (cell.col == 1 || state == CannonState.SLOW_SHOOTING)
         {
             rotateToZero();
         }
@@ -854,7 +854,7 @@ public class Cannon : MonoBehaviour
 	{
 		prevCol = cell.col;
         
-        if(state != 2)
+        if(state != CannonState.SLOW_SHOOTING)
         {
             state = 3;
         }
@@ -988,7 +988,7 @@ public class Cannon : MonoBehaviour
 
             if (pos.x == targetX && pos.y == targetY)
             {
-                if (movePath.Count == 2 || tower.cells[movePath[2]][movePath[3]].state == 0)
+                if (movePath.Count == 2 || tower.cells[movePath[2]][movePath[3]].state == Cell.STATE_FREE)
                 {
                     movePath.RemoveRange(0, 2);
 
@@ -1000,11 +1000,11 @@ public class Cannon : MonoBehaviour
                             tower.onCannonLeavePodval();
                         }
 
-                        tower.cells[row][col].state = 0;
+                        tower.cells[row][col].state = Cell.STATE_FREE;
 
                         row = movePath[0];
                         col = movePath[1];
-                        tower.cells[row][col].state = 1;
+                        tower.cells[row][col].state = Cell.STATE_BUSY;
                         cell = tower.cells[row][col];
 
                         if (row == 0 && col == 1) // заходит в подвал

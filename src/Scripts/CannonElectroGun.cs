@@ -34,7 +34,7 @@ public class CannonElectroGun : Cannon
 
     public override void initialize(Level level)
     {
-        type = 4;
+        type = (int)WeaponType.WEPN_ELECTRO_GUN;
         xOffsets = new System.Collections.Generic.List<int>() { 22, 22, 22, 22, 15, 1 };
 
         base.initialize(level);

@@ -43,7 +43,7 @@ public class CannonHeavyGun : Cannon
 
     public override void initialize(Level level)
     {
-        type = 2;
+        type = (int)WeaponType.WEPN_HEAVY_GUN;
         xOffsets = new System.Collections.Generic.List<int>() { 22, 22, 22, 22, 15, 1 };
 
         base.initialize(level);
