@@ -33,11 +33,11 @@ public class BottomMenu : MonoBehaviour {
 		bt.showUpgtadeIndex = false;
 		bt.initialize();
 		bt.gotoAndStop(1);
-		bt.mi.onMouseDown += btMouseOver;
+		bt.mi.onMouseDown += btMouseDown;
 		bt.mi.onMouseOut += btMouseOut;
 	}
 	
-	private void btMouseOver(object sender, EventArgs e)
+	private void btMouseDown(object sender, EventArgs e)
 	{
 		BuyButton bt = (sender as MouseInteractive).GetComponent<BuyButton>();
 		if (bt.state == 1) bt.state = 2;
