@@ -832,9 +832,9 @@ public class Tower : MonoBehaviour
                     eyeRay.transform.rotation = Quaternion.identity;
                     eyeRay.scale = new Vector2(dist / 145f, 1f);
                     eyeRay.transform.Rotate(0f, 0f, a / Utilites.RAD_TO_DEG + 180f);
-                    Vector3 enm = this.level.tower.eyeBzz.transform.position;
-                    enm = this.level.transform.InverseTransformPoint(enm);
-                    List<Enemy> list = this.level.getEnemiesInRadius(enm.x, enm.y, 1f, true);
+                    Vector3 laserPos = this.level.tower.eyeBzz.transform.position;
+                    laserPos = this.level.transform.InverseTransformPoint(laserPos);
+                    List<Enemy> list = this.level.getEnemiesInRadius(laserPos.x, laserPos.y, 1f, true);
                     this.eyeIskr.renderer.enabled = false;
                     for (int i = 0; i < list.Count; i++)
                     {

@@ -164,10 +164,10 @@ public class Level : MonoBehaviour
 			
 			if(Input.GetMouseButtonUp(0)) {
 				Ray ray = camera.ScreenPointToRay(    Input.mousePosition);
-				RaycastHit _out;
+				RaycastHit hit;
 				
-				if (Physics.Raycast(ray,out _out)) {					
-					if (_out.transform.gameObject.GetComponent<Cannon>() == null) {
+				if (Physics.Raycast(ray,out hit)) {					
+					if (hit.transform.gameObject.GetComponent<Cannon>() == null) {
 						if (selectedCannon != null) {
 							selectedCannon.cannonSelect.gameObject.SetActive(false);
 						}
@@ -891,21 +891,21 @@ public class Level : MonoBehaviour
 		int randInd = Utilites.randomInt(0, 3);
 		int dirrect = Utilites.randBool() ? 1 : -1;
 		
-		int randInd2 = randInd;
+		int leastUsedInd = randInd;
 		
 		for(int i=0; i<4; i++) {
 			randInd += dirrect;
 			if(randInd>3) randInd = 0;
 			if(randInd<0) randInd = 3;
 			
-			if(unitYCount[randInd2]>unitYCount[randInd]) {
-				randInd2 = randInd;
+			if(unitYCount[leastUsedInd]>unitYCount[randInd]) {
+				leastUsedInd = randInd;
 			}
 		}
 		
-		unitYCount[randInd2]++;
+		unitYCount[leastUsedInd]++;
 		
-		return unitYs[randInd2];
+		return unitYs[leastUsedInd];
 	}
 	
 	public void addEnemy(Enemy e) {
@@ -934,7 +934,7 @@ public class Level : MonoBehaviour
     public Enemy getNearestEnemy(Enemy enemy, float radius, List<Enemy> notInclude) {
     	float x0 = enemy.levelX, y0 = enemy.levelY;
     	
-    	Enemy get = null;
+    	Enemy nearest = null;
     	float nearR = radius;
     	
     	for(int i=0; i<enemies.Count; i++) {
@@ -945,12 +945,12 @@ public class Level : MonoBehaviour
     			float d = Utilites.DistBetweenPoints(x0, y0, e.levelX, e.levelY);
     			if(d < nearR) {
     				nearR = d;
-    				get = e;
+    				nearest = e;
     			}
     		}
     	}
     	
-    	return get;
+    	return nearest;
     }
     
     public void addEffect(MovieClip rast) {
