@@ -18,17 +18,17 @@ public class PanelBriefing : MonoBehaviour
 		btClose.onClick += hide;
 	}
 
-	public void show(int levelIndex, MainMenu mainMenu)
+	public void show(int levelNumber, MainMenu mainMenu)
 	{
 		this.mainMenu = mainMenu;
 		mainMenu.state = MainMenuState.BRIEFING;
 		SoundManager.playWindow();
 
 		UILocalize title = txtTitle.GetComponent<UILocalize>();
-		title.replaceForXXX = levelIndex.ToString();
+		title.replaceForXXX = levelNumber.ToString();
 		title.SetKey("Level");
 
-		int count = Saves.curSaves.stars[levelIndex - 1];
+		int count = Saves.curSaves.stars[levelNumber - 1];
 		for(int i = 0; i < stars.Length; i++)
 		{
 			stars[i].SetActive(i < count);

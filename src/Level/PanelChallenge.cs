@@ -20,7 +20,7 @@ public class PanelChallenge : MonoBehaviour
 		btClose.onClick += hide;
 	}
 
-	public void show(int levelIndex, MainMenu mainMenu, bool fromMap)
+	public void show(int levelNumber, MainMenu mainMenu, bool fromMap)
 	{
 		this.mainMenu = mainMenu;
 		this.fromMap = fromMap;
@@ -29,9 +29,9 @@ public class PanelChallenge : MonoBehaviour
 		SoundManager.playWindow();
 
 		UILocalize title = txtTitle.GetComponent<UILocalize>();
-		title.textRight = levelIndex.ToString();
+		title.textRight = levelNumber.ToString();
 		title.SetKey("Challenge level");
-		iconWon.SetActive(Saves.curSaves.starsChallenge[levelIndex - 1] > 0);
+		iconWon.SetActive(Saves.curSaves.starsChallenge[levelNumber - 1] > 0);
 
 		Vector3 pos = new Vector3(0, 0, transform.position.z);
 		HOTween.To(transform, 0.7f, new TweenParms().Prop("position", pos).Ease(EaseType.EaseOutBack));

@@ -68,7 +68,7 @@ public class PanelChallengeSelect : MonoBehaviour
             buttons[2].GetComponent<ChallengeButton>().setLock(true);
             buttons[3].GetComponent<ChallengeButton>().setLock(true);
         }
-        if(Saves.curSaves.levelIndex < 20)
+        if(Saves.curSaves.levelIndex < Utilites.TOTAL_LEVELS_ALL)
         {
             buttons[4].GetComponent<ChallengeButton>().setLock(true);
             buttons[5].GetComponent<ChallengeButton>().setLock(true);
@@ -119,7 +119,7 @@ public class PanelChallengeSelect : MonoBehaviour
                 return;
             }
         }
-        if(Saves.curSaves.levelIndex < 20)
+        if(Saves.curSaves.levelIndex < Utilites.TOTAL_LEVELS_ALL)
         {
             if(bt == buttons[4] || bt == buttons[5])
             {
