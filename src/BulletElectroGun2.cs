@@ -35,22 +35,22 @@ public class BulletElectroGun2 : Bullet {
     void hitNext() {
         counter--;
         if(counter > 0) {
-            Enemy t = cannon.level.getNearestEnemy(target, radius, shockedEnemies);
-            if(t != null) {
-                BulletElectroGun2 b = new BulletElectroGun2();
-                b.chainInd = this.chainInd + 1;
-                b.counter = this.counter;
-                b.shockedEnemies = this.shockedEnemies;
+            Enemy nextTarget = cannon.level.getNearestEnemy(target, radius, shockedEnemies);
+            if(nextTarget != null) {
+                BulletElectroGun2 newBullet = new BulletElectroGun2();
+                newBullet.chainInd = this.chainInd + 1;
+                newBullet.counter = this.counter;
+                newBullet.shockedEnemies = this.shockedEnemies;
 
                 Vector3 pos = target.target.transform.position;
-                b.firstDamage = chainInd == 1 ? this.damage : firstDamage;
-                float dmg = b.firstDamage;
-                if(b.chainInd == 2) dmg *= dmgChain1;
-                else if(b.chainInd == 3) dmg *= dmgChain2;
-                else if(b.chainInd == 4) dmg *= dmgChain3;
+                newBullet.firstDamage = chainInd == 1 ? this.damage : firstDamage;
+                float dmg = newBullet.firstDamage;
+                if(newBullet.chainInd == 2) dmg *= dmgChain1;
+                else if(newBullet.chainInd == 3) dmg *= dmgChain2;
+                else if(newBullet.chainInd == 4) dmg *= dmgChain3;
                 dmg = (float)Math.Ceiling(dmg);
 
-                b.initialize(level, t, cannon, pos, dmg, false);
+                newBullet.initialize(level, nextTarget, cannon, pos, dmg, false);
             }
         }
     }

@@ -47,14 +47,14 @@ public class BulletElectrowave : Bullet {
         sp.scale = s;
 
         for(int i = 0; i < level.enemies.Count; i++) {
-            Enemy b = level.enemies[i];
-            if(side == "right" && (b.x < p.x && b.x + 50 > p.x) || side == "left" && (b.x > p.x && b.x - 50 < p.x)) {
-                b.shockUp(true);
+            Enemy enemy = level.enemies[i];
+            if(side == "right" && (enemy.x < p.x && enemy.x + 50 > p.x) || side == "left" && (enemy.x > p.x && enemy.x - 50 < p.x)) {
+                enemy.shockUp(true);
 
                 float dmg = Upgrades.getUpgr("TOWER", "waveDamage"); 
-                if (dmg > 0 && hitEnemies.IndexOf(b) < 0) {
-                    hitEnemies.Add(b);
-                    b.hit(dmg, this, false, false, false);
+                if (dmg > 0 && hitEnemies.IndexOf(enemy) < 0) {
+                    hitEnemies.Add(enemy);
+                    enemy.hit(dmg, this, false, false, false);
                 }
             }
         }

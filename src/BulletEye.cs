@@ -13,8 +13,8 @@ public class BulletEye : Bullet {
 
         List<Enemy> l = level.getEnemiesInRadius(localPos.x, localPos.y, radius);
         for(int i = 0; i < l.Count; i++) {
-            Enemy b = l[i];
-            b.hit(damage, this, false, false, false);
+            Enemy enemy = l[i];
+            enemy.hit(damage, this, false, false, false);
         }
     }
 }

@@ -125,14 +125,14 @@ public class BulletHeavyGun : Bullet {
         List<Enemy> l = cannon.level.getEnemiesInRadius(mc.x, mc.y, radius);
 
         for(int i = 0; i < l.Count; i++) {
-            Enemy b = l[i];
+            Enemy enemy = l[i];
 
-            if(b != target) {
-                float dist = Utilites.DistBetweenPoints(mc.x, mc.y, b.x, b.y);
+            if(enemy != target) {
+                float dist = Utilites.DistBetweenPoints(mc.x, mc.y, enemy.x, enemy.y);
                 float dmg = splashDamage;
                 dmg += Mathf.Abs(damage - splashDamage) * (1 - dist / radius);
                 if(dmg < 0) dmg = 0;
-                b.hit(dmg, this, false, false, false);
+                enemy.hit(dmg, this, false, false, false);
             }
         }
         

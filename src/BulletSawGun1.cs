@@ -147,14 +147,14 @@ public class BulletSawGun1 : Bullet {
             if(splashRadius > 0) {
                 List <Enemy> l = cannon.level.getEnemiesInRadius(mc.x, mc.y, splashRadius);
                 for(int i = 0; i < l.Count; i++) {
-                    Enemy b = l[i];
+                    Enemy enemy = l[i];
 
-                    if(b != target) {
-                        float dist = Utilites.DistBetweenPoints(mc.x, mc.y, b.x, b.y);
+                    if(enemy != target) {
+                        float dist = Utilites.DistBetweenPoints(mc.x, mc.y, enemy.x, enemy.y);
                         float dmg = (float)cannon.modifers["splashDamage"] + cannon.getUpgrParam("splashDamage");
                         dmg *= 1 - dist / splashRadius;
                         if(dmg > 0) {
-                            b.hit(dmg, this, false, false, false);
+                            enemy.hit(dmg, this, false, false, false);
                         }
                     }
                 }

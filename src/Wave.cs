@@ -89,16 +89,16 @@ public class Wave
 
                 float currX = 0f;
                 float signX = es == "left" ? 12 : -12;
-                int currR = Mathf.FloorToInt(enemyCount / 2);
+                int middleIndex = Mathf.FloorToInt(enemyCount / 2);
 
                 for (int j = 0; j < enemyCount; j++)
                 {
                     addEnemy(name, delay, es, currY + j * enemyHDist, currX);
 
-                    if (j == currR)
+                    if (j == middleIndex)
                         signX *= -1;
 
-                    if (j == currR - 1 && enemyCount % 2 == 0)
+                    if (j == middleIndex - 1 && enemyCount % 2 == 0)
                     {
                         continue;
                     }
@@ -202,9 +202,9 @@ public class Wave
     {
         if (isCreated)
         {
-            bool testTime = createdEnemiesIndex.Count == enemies.Count;
-            bool testCount = testTime && createdEnemies.Count == 0;
-            if (testCount || isTimeEnded() && testTime)
+            bool allCreated = createdEnemiesIndex.Count == enemies.Count;
+            bool allDead = allCreated && createdEnemies.Count == 0;
+            if (allDead || isTimeEnded() && allCreated)
             {
                 return true;
             }

@@ -19,7 +19,7 @@ public class Cannon : MonoBehaviour
 
     public int totalMoney = 0;
 
-    public int type = 1;
+    public int type = (int)WeaponType.WEPN_MACHINE_GUN;
     public Cell cell;
 
     public bool isAnimating = false;
@@ -796,9 +796,9 @@ public class Cannon : MonoBehaviour
         {
             dt = targetAngle - curAngle;
         }
-        float angelsDt = Utilites.clamp(curAngle + dt, minAng, maxAng);
+        float newAngle = Utilites.clamp(curAngle + dt, minAng, maxAng);
         twr.transform.rotation = Quaternion.identity;
-        twr.transform.Rotate(0, 0, angelsDt);
+        twr.transform.Rotate(0, 0, newAngle);
     }
 	
 	protected float getAngToEnemy(Enemy e)

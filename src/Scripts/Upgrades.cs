@@ -56,13 +56,13 @@ public class Upgrades {
 	}
 	
 	public static Upgrade getUpgrade(string uType, string uIndex){
-		Dictionary <string,Upgrade> a;
-		if(uType == "b") a = upgrTower;
-		else if(uType == "m") a = upgrMachineGun;
-		else if(uType == "h") a = upgrHeavyGun;
-		else if(uType == "s") a = upgrSaws;
-		else a = upgrLightning;
-		return a[uIndex];
+		Dictionary <string,Upgrade> upgrBase;
+		if(uType == "b") upgrBase = upgrTower;
+		else if(uType == "m") upgrBase = upgrMachineGun;
+		else if(uType == "h") upgrBase = upgrHeavyGun;
+		else if(uType == "s") upgrBase = upgrSaws;
+		else upgrBase = upgrLightning;
+		return upgrBase[uIndex];
 	}
 	
 	

@@ -1,4 +1,4 @@
-// Cannon kinds, as Cannon.type holds them (CannonHeavyGun sets 2, CannonElectroGun 4).
+// Cannon kinds, as Cannon.type holds them.
 public enum WeaponType
 {
 	WEPN_MACHINE_GUN = 1,
