@@ -83,15 +83,15 @@ public class GlobalUpgradeMenu : MonoBehaviour
         }
 
         btMG.isChecked = true;
-        btTower.onCheckedChange += HandleBtToweronMouseDown;
-        btMG.onCheckedChange += HandleBtToweronMouseDown;
-        btHG.onCheckedChange += HandleBtToweronMouseDown;
-        btEG.onCheckedChange += HandleBtToweronMouseDown;
-        btSG.onCheckedChange += HandleBtToweronMouseDown;
+        btTower.onCheckedChange += onTabCheckedChange;
+        btMG.onCheckedChange += onTabCheckedChange;
+        btHG.onCheckedChange += onTabCheckedChange;
+        btEG.onCheckedChange += onTabCheckedChange;
+        btSG.onCheckedChange += onTabCheckedChange;
 
         calcNewCannonOpen();
 
-        HandleBtToweronMouseDown(btMG, null);
+        onTabCheckedChange(btMG, null);
         for (int i = 0; i < buttonsUpgr.Length; i++)
         {
             MouseInteractive mi = buttonsUpgr[i].GetComponent<MouseInteractive>();
@@ -224,17 +224,17 @@ public class GlobalUpgradeMenu : MonoBehaviour
 
     int processNewIcons(exCheckbox bt, string prefix, List<string> upgrIndex)
     {
-        int notOpenedUpgrCount = 0;
-        List<string> oup = Saves.curSaves.openedUpgrades;
+        int newUpgrCount = 0;
+        List<string> openedUpgrades = Saves.curSaves.openedUpgrades;
         List<string> upClicked = Saves.curSaves.newUpgradesClicked;
-        for (int i = 0; i < oup.Count; i++)
+        for (int i = 0; i < openedUpgrades.Count; i++)
         {
             //find not clicked 
-            if(oup[i] != "b0")
+            if(openedUpgrades[i] != "b0")
             {
-                if (oup[i].IndexOf(prefix) == 0 && upClicked.IndexOf(oup[i]) == -1)
+                if (openedUpgrades[i].IndexOf(prefix) == 0 && upClicked.IndexOf(openedUpgrades[i]) == -1)
                 {
-                    string itemID = oup[i].Substring(1);
+                    string itemID = openedUpgrades[i].Substring(1);
 
                     if (prefix == "b")
                     {
@@ -279,13 +279,13 @@ public class GlobalUpgradeMenu : MonoBehaviour
                         }
                     }
 
-                    notOpenedUpgrCount++;
+                    newUpgrCount++;
                 }
             }
 
         }
-        bt.transform.FindChild("locked icon").gameObject.SetActive(notOpenedUpgrCount > 0);
-        return notOpenedUpgrCount;
+        bt.transform.FindChild("locked icon").gameObject.SetActive(newUpgrCount > 0);
+        return newUpgrCount;
     }
 
     IEnumerator showCourutine()
@@ -560,30 +560,30 @@ public class GlobalUpgradeMenu : MonoBehaviour
 
         if (!isTower)
         {
-            bool iconActive = (curItem.state == "locked" || curItem.state == "unlocked");
-            upgr1Icon.setState(curItem.upgr1TextureName, curItem.isUpgr1Bougth, curItem.upgr1.price.ToString(), curItem.upgr1.description, curItem, iconActive);
+            bool isHelpIcon = (curItem.state == "locked" || curItem.state == "unlocked");
+            upgr1Icon.setState(curItem.upgr1TextureName, curItem.isUpgr1Bougth, curItem.upgr1.price.ToString(), curItem.upgr1.description, curItem, isHelpIcon);
 
-            iconActive = iconActive || !curItem.isUpgr1Bougth;
-            upgr2Icon.setState(curItem.upgr2TextureName, curItem.isUpgr2Bougth, curItem.upgr2.price.ToString(), curItem.upgr2.description, curItem, iconActive);
+            isHelpIcon = isHelpIcon || !curItem.isUpgr1Bougth;
+            upgr2Icon.setState(curItem.upgr2TextureName, curItem.isUpgr2Bougth, curItem.upgr2.price.ToString(), curItem.upgr2.description, curItem, isHelpIcon);
 
             if (indx != "1")
             {
-                iconActive = iconActive || !curItem.isUpgr2Bougth;
-                upgr3Icon.setState(curItem.upgr3TextureName, curItem.isUpgr3Bougth, curItem.upgr3.price.ToString(), curItem.upgr3.description, curItem, iconActive);
+                isHelpIcon = isHelpIcon || !curItem.isUpgr2Bougth;
+                upgr3Icon.setState(curItem.upgr3TextureName, curItem.isUpgr3Bougth, curItem.upgr3.price.ToString(), curItem.upgr3.description, curItem, isHelpIcon);
             }
         }
 
-        string btype = curItem.state;
-        if (btype == "bought" && isTower == false && !curItem.isAllBought)
+        string btState = curItem.state;
+        if (btState == "bought" && isTower == false && !curItem.isAllBought)
         {
-            btype = "upgrade";
+            btState = "upgrade";
         }
-        btBuyUpgrade.setState(btype, curItem.price);
+        btBuyUpgrade.setState(btState, curItem.price);
 
         Color priceColor = curItem.price <= Saves.curSaves.currentTowerPoints ? new Color(255f / 255f, 144f / 255f, 0 / 255f) : new Color(255 / 255f, 39 / 255f, 0 / 255f);
         Utilites.setColor(btBuyUpgrade.txtPrice, priceColor);
 
-        if (btype == "locked")
+        if (btState == "locked")
         {
             this.txtLockedMax.GetComponent<UILocalize>().SetKey("Locked");
         }
@@ -595,7 +595,7 @@ public class GlobalUpgradeMenu : MonoBehaviour
         updateNewIcons();
     }
 
-    public void HandleBtToweronMouseDown(object sender, EventArgs e)
+    public void onTabCheckedChange(object sender, EventArgs e)
     {
         exCheckbox curTab = sender as exCheckbox;
 
@@ -925,10 +925,10 @@ public class GlobalUpgradeMenu : MonoBehaviour
             btBuyUpgrade.transform.localPosition = btBuyPos;
 
 
-						Vector3 strokeDelta = btDone.transform.position - transform.position;
-						strokeDelta.y -= 25;
-						strokeDelta.z = -55;
-						hintsCloud.show("well done", strokeDelta);
+						Vector3 cloudPos = btDone.transform.position - transform.position;
+						cloudPos.y -= 25;
+						cloudPos.z = -55;
+						hintsCloud.show("well done", cloudPos);
 
             mainMenu.map.help.hideHint();
 

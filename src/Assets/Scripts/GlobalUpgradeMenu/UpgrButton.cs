@@ -107,16 +107,16 @@ public class UpgrButton : MonoBehaviour {
 		newIcon.gameObject.SetActive(Saves.curSaves.newUpgradesClicked.IndexOf(gum.pref+nDigits)==-1);
 		
 		bool isBig = (nDigits == "1");
-		bool isBigPlus = (gum.pref=="b");
+		bool isTower = (gum.pref=="b");
 		
 		var upgrs = Upgrades.getUpgrByPref(gum.pref);
 		
-		icon1.renderer.enabled = !isBigPlus;
-		icon2.renderer.enabled = !isBigPlus;
-		icon3.renderer.enabled = !isBigPlus;
-		arr1.renderer.enabled = !isBigPlus;
-		arr2.renderer.enabled = !isBigPlus;
-		if (!isBigPlus) {
+		icon1.renderer.enabled = !isTower;
+		icon2.renderer.enabled = !isTower;
+		icon3.renderer.enabled = !isTower;
+		arr1.renderer.enabled = !isTower;
+		arr2.renderer.enabled = !isTower;
+		if (!isTower) {
 			if (isBig) {
 				arr2.gameObject.SetActive(false);
 				icon3.gameObject.SetActive(false);
@@ -127,7 +127,7 @@ public class UpgrButton : MonoBehaviour {
 		}
 
 		Upgrade upgr = upgrs[nDigits];
-		iconBig.gameObject.SetActive(isBigPlus);
+		iconBig.gameObject.SetActive(isTower);
 		
 		if (iconCannon!=null) {
 			gum.mainMenu.cannonImages.returnCannon(iconCannon);
@@ -135,7 +135,7 @@ public class UpgrButton : MonoBehaviour {
 		}
 			
 		
-		if (!isBigPlus) {
+		if (!isTower) {
 			iconCannon = gum.mainMenu.cannonImages.getCannon(upgr.iconName);
 			
 			iconCannon.parent = transform;
@@ -152,7 +152,7 @@ public class UpgrButton : MonoBehaviour {
 		
 		bool isWeaponBought = gum.upgrIndex.IndexOf(nDigits)>-1;
 		
-		if (!isBigPlus) {
+		if (!isTower) {
 			string nDigits1 =  nDigits+"-1";
 			string nDigits2 =  nDigits+"-2";
 			string nDigits3 =  nDigits+"-3";
@@ -196,7 +196,7 @@ public class UpgrButton : MonoBehaviour {
 			}			
 		}
 		
-		Utilites.setLocalPosY(iconBig.transform, isBigPlus ? -50:-25);
+		Utilites.setLocalPosY(iconBig.transform, isTower ? -50:-25);
 		
 		state = "locked";
 		if (gum.upgrIndex.IndexOf(nDigits)>-1) {
@@ -212,14 +212,14 @@ public class UpgrButton : MonoBehaviour {
 		
 		if (state == "locked") {
 			Utilites.setColor(txtPrice, new UnityEngine.Color(0.5f,0.5f,0.5f,1f));
-			spriteText = isBigPlus ? "ungrade_tow_fr_lock" : "ungrade_fr_lock";
+			spriteText = isTower ? "ungrade_tow_fr_lock" : "ungrade_fr_lock";
 		} else if (state == "unlocked") {
 			Utilites.setColor(txtPrice, new UnityEngine.Color(1f,0.6745098f,0f,1f));
-			spriteText = isBigPlus ? "ungrade_tow_fr_n" : "ungrade_fr_n";
+			spriteText = isTower ? "ungrade_tow_fr_n" : "ungrade_fr_n";
 			
 		} else {
 			Utilites.setColor(txtPrice, new UnityEngine.Color(1f,0.6745098f,0f,1f));
-			spriteText = isBigPlus ? "ungrade_tow_fr_sel" : "ungrade_fr_sel";
+			spriteText = isTower ? "ungrade_tow_fr_sel" : "ungrade_fr_sel";
 		}
 		
 		bool showLockIcon = !isWeaponBought  && state!="unlocked";
@@ -229,7 +229,7 @@ public class UpgrButton : MonoBehaviour {
 		
 		iconBig.renderer.enabled = !showLockIcon;
 		
-		if (!isBigPlus && showLockIcon && iconCannon!=null) {
+		if (!isTower && showLockIcon && iconCannon!=null) {
 			iconCannon.gameObject.SetActive(false);
 			
 		}
@@ -241,7 +241,7 @@ public class UpgrButton : MonoBehaviour {
 			arr1.renderer.enabled = false;
 			arr2.renderer.enabled = false;
 			newIcon.gameObject.SetActive(false);
-			if (isBigPlus)
+			if (isTower)
 				Utilites.setLocalPosY(lockIcon.transform, -10);
 			else
 				Utilites.setLocalPosY(lockIcon.transform, 4);
@@ -254,7 +254,7 @@ public class UpgrButton : MonoBehaviour {
 	
 		onBuyIndex = nDigits;
 		
-		if (!isBigPlus) {
+		if (!isTower) {
 			if (isUpgr2Bougth) {
 				this.onBuyIndex = nDigits+"-3";
 			}
@@ -267,18 +267,18 @@ public class UpgrButton : MonoBehaviour {
 		}
 		
 		if (isBig) {			
-			light1.renderer.enabled = isUpgr1Bougth && !isBigPlus;
+			light1.renderer.enabled = isUpgr1Bougth && !isTower;
 			light2.renderer.enabled = false;
-			light3.renderer.enabled = isUpgr2Bougth && !isBigPlus;
+			light3.renderer.enabled = isUpgr2Bougth && !isTower;
 			
 			light1.SetSprite(light1.atlas, light1.atlas.GetIndexByName("upgr_br_2_1"));
 			light3.SetSprite(light1.atlas, light1.atlas.GetIndexByName("upgr_br_2_2"));
 			
 		}
 		else {
-			light1.renderer.enabled = isUpgr1Bougth && !isBigPlus;
-			light2.renderer.enabled = isUpgr2Bougth && !isBigPlus;
-			light3.renderer.enabled = isUpgr3Bougth && !isBigPlus;
+			light1.renderer.enabled = isUpgr1Bougth && !isTower;
+			light2.renderer.enabled = isUpgr2Bougth && !isTower;
+			light3.renderer.enabled = isUpgr3Bougth && !isTower;
 			
 			light1.SetSprite(light1.atlas, light1.atlas.GetIndexByName("upgr_br_3_1"));
 			light2.SetSprite(light1.atlas, light1.atlas.GetIndexByName("upgr_br_3_2"));

@@ -90,7 +90,7 @@ public class Map : MonoBehaviour
 		if (Utilites.isPhone)
 			this.transform.setScale(new Vector2(1.4f, 1.4f));
 		
-		this.btLaboratory.onClick += new EventHandler(HandleBtShoponClick);
+		this.btLaboratory.onClick += new EventHandler(HandleBtLaboratoryonClick);
 		this.btAch.onClick += new EventHandler(HandleBtAchonClick);
 		this.btEnc.onClick += new EventHandler(HandleBtEnconClick);
 
@@ -171,7 +171,7 @@ public class Map : MonoBehaviour
 			panelBriefing.show(btn.index + 1, mainMenu);
 	}
 	
-	void HandleBtShoponClick(object sender, EventArgs e)
+	void HandleBtLaboratoryonClick(object sender, EventArgs e)
 	{
 		if (mainMenu.state == MainMenuState.MAP)
 		{
@@ -424,7 +424,7 @@ public class Map : MonoBehaviour
 		if (Saves.curSaves.aniCompleteLevelShow)
 		{
 			focusTower.GetComponent<LevelButton>().animateComplete(checkHelpUpgrade);
-			if (Saves.curSaves.levelIndex == 18 || Saves.curSaves.levelIndex == 20)
+			if (Saves.curSaves.levelIndex == 18 || Saves.curSaves.levelIndex == Utilites.TOTAL_LEVELS_ALL)
 			{
 				buttons[buttons.Length - 1].animateComplete(null);
 			}
@@ -543,11 +543,11 @@ public class Map : MonoBehaviour
 			showCloudNewTurrets = true;
 
 			if (ind == 3)
-				mainMenu.upgrPanel.HandleBtToweronMouseDown(mainMenu.upgrPanel.btHG, null);
+				mainMenu.upgrPanel.onTabCheckedChange(mainMenu.upgrPanel.btHG, null);
 			else if (ind == 6)
-				mainMenu.upgrPanel.HandleBtToweronMouseDown(mainMenu.upgrPanel.btEG, null);
+				mainMenu.upgrPanel.onTabCheckedChange(mainMenu.upgrPanel.btEG, null);
 			else if (ind == 9)
-				mainMenu.upgrPanel.HandleBtToweronMouseDown(mainMenu.upgrPanel.btSG, null);
+				mainMenu.upgrPanel.onTabCheckedChange(mainMenu.upgrPanel.btSG, null);
 		}
 	}
 	
