@@ -41,9 +41,9 @@ public class PanelEnc : MonoBehaviour
         }
         mainMenu = mm;
         btBack.onClick += hide;
-        btCannons.onClick += HandleBtToweronMouseDown;
-        btEnemies.onClick += HandleBtToweronMouseDown;
-        btHelp.onClick += HandleBtToweronMouseDown;
+        btCannons.onClick += onTabClick;
+        btEnemies.onClick += onTabClick;
+        btHelp.onClick += onTabClick;
         containerCannons.gameObject.SetActive(false);
         containerHelp.gameObject.SetActive(false);
 
@@ -52,14 +52,14 @@ public class PanelEnc : MonoBehaviour
         containerCurrent = containerEnemies;
 
         btEnemies.initialize();
-        HandleBtToweronMouseDown(btEnemies, null);
+        onTabClick(btEnemies, null);
 
         containerEnemies.GetComponent<PanelEncContainerEnemies>().initialize();
         containerCannons.GetComponent<PanelEncContainerCannons>().initialize(mainMenu);
 
     }
 
-    public void HandleBtToweronMouseDown(object sender, System.EventArgs e)
+    public void onTabClick(object sender, System.EventArgs e)
     {
         if(state == 1)
         {

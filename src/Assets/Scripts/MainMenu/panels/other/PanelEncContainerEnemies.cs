@@ -136,17 +136,17 @@ public class PanelEncContainerEnemies:SlideScroll {
 			setTextInfo(txtDefense,ei.defenseFrom);
 		} 
 	}
-	void setTextInfo(exSpriteFont f ,String t) {
-		if (t=="machinegun") {
+	void setTextInfo(exSpriteFont f ,String cannon) {
+		if (cannon=="machinegun") {
 			f.GetComponent<UILocalize>().SetKey("Machine Guns");
-		} else if (t=="lightning") {
+		} else if (cannon=="lightning") {
 			f.GetComponent<UILocalize>().SetKey("Lightnings");
-		} else if (t=="saw") {
+		} else if (cannon=="saw") {
 			f.GetComponent<UILocalize>().SetKey("Saw Launchers");
-		} else if (t=="heavygun") {
+		} else if (cannon=="heavygun") {
 			f.GetComponent<UILocalize>().SetKey("Heavy Cannons");
 		} else {
-			f.text=t;
+			f.text=cannon;
 		}
 	}
 
